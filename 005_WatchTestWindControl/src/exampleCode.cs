@@ -1,0 +1,9 @@
+namespace WatchTestWindControl
+{
+    /// <summary>
+    /// Empty class with no members.
+    /// </summary>
+    class exampleCode
+    {
+    }
+}
