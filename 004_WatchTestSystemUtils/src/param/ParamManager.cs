@@ -53,6 +53,19 @@ namespace WatchTestSystem.Utils.param
         }
        
         
+        /// <summary>
+        /// paramBase: the three files in turn (TestParam.json, blueConfig.json, SerialParam.json).
+        /// </summary>
+        public bool readParam()
+        {
+            return readTestParam() && readBlueConfigParam() && readSerialParam();
+        }
+
+        public bool writeParam()
+        {
+            return writeTestParam(TestItemConfig) && writeBlueConfigParam(BlueConfig) && writeSerialParam();
+        }
+
         public void initSerial()
         {
             SettingConfig.init();

@@ -1030,6 +1030,31 @@ namespace WatchTestSystem.Utils.Interface.Serial
         {
             m_serialPort.DataReceived -= new SerialDataReceivedEventHandler(SysReceiveData);
         }
+
+        public override byte[] SendDirectCmdWaitReturn(byte[] buffer, int count, int timeout, HandlePrivateHandle handle)
+        {
+            return exchangeWithHandle(m_serialPort, _syncRoot, buffer, timeout, maxSerialLen, handle);
+        }
+
+        /// <summary>
+        /// Sends and waits up to 5 s for a reply that the check interface accepts.
+        /// </summary>
+        public override byte[] serialWriteAsync(byte[] buffer, int offset, int count)
+        {
+            int recvBufferLen = 0;
+            byte[] result = SendMessageByHandle(buffer, new TimeSpan(0, 0, 5), maxSerialLen, ref recvBufferLen);
+            return result == null ? null : UtilsTools.getArrayPart(result, 0, recvBufferLen);
+        }
+
+        public override byte[] serialWriteAsyncNewLine(byte[] buffer, int offset, int count, int timeout)
+        {
+            return exchangeWithHandle(m_serialPort, _syncRoot, buffer, timeout, maxSerialLen, lineNotEnded);
+        }
+
+        public override byte[] serialWriteAsyncNewLineWaitConnect(byte[] buffer, int offset, int count, int timeout)
+        {
+            return exchangeWithHandle(m_serialPort, _syncRoot, buffer, timeout, maxSerialLen, connectNotSeen);
+        }
     }
 
 }

@@ -120,6 +120,60 @@ namespace WatchTestSystem.Utils.Interface.Serial
         }
         public abstract bool sendCheckMessageNotOpen();
 
+        /// <summary>
+        /// Reply matchers for the line exchanges (true = keep reading): a reply ends at CR LF, or
+        /// once the connect notice "OK+CONN" has arrived.
+        /// </summary>
+        protected static bool lineNotEnded(byte[] cmd, byte[] buffer, int length)
+        {
+            return !(length >= 2 && buffer[length - 2] == 0x0D && buffer[length - 1] == 0x0A);
+        }
+
+        protected static bool connectNotSeen(byte[] cmd, byte[] buffer, int length)
+        {
+            return !UtilsTools.byteToString(buffer).Contains("OK+CONN");
+        }
+
+        /// <summary>
+        /// Writes message (which may be empty), then reads until handle says the reply is complete;
+        /// the reply trimmed to the bytes read, or null on a timeout, a full buffer or an error.
+        /// </summary>
+        protected static byte[] exchangeWithHandle(System.IO.Ports.SerialPort port, object syncRoot, byte[] message, int timeoutSeconds, int waitMaxCount, HandlePrivateHandle handle)
+        {
+            var sw = System.Diagnostics.Stopwatch.StartNew();
+            TimeSpan timeout = new TimeSpan(0, 0, timeoutSeconds);
+            lock (syncRoot)
+            {
+                var writeTimeout = port.WriteTimeout;
+                var readTimeout = port.ReadTimeout;
+                try
+                {
+                    port.WriteTimeout = (int)Math.Max((timeout - sw.Elapsed).TotalMilliseconds, 0);
+                    port.Write(message, 0, message.Length);
+                    byte[] result = new byte[waitMaxCount];
+                    int received = 0;
+                    bool waiting = true;
+                    while (received < waitMaxCount && waiting)
+                    {
+                        port.ReadTimeout = (int)Math.Max((timeout - sw.Elapsed).TotalMilliseconds, 0);
+                        received += port.Read(result, received, waitMaxCount - received);
+                        waiting = handle(message, result, received);
+                    }
+                    return waiting ? null : UtilsTools.getArrayPart(result, 0, received);
+                }
+                catch (Exception e)
+                {
+                    UtilsTools.ErrorLogs(e.ToString());
+                    return null;
+                }
+                finally
+                {
+                    port.ReadTimeout = readTimeout;
+                    port.WriteTimeout = writeTimeout;
+                }
+            }
+        }
+
         public abstract byte[] SendMessageByHandle(byte[] message, TimeSpan timeout, int waitMaxCount, ref int bufferCount);
     }
 }

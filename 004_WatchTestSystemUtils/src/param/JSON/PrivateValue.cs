@@ -7,6 +7,7 @@ namespace WatchTestSystem.Utils.param.JSON
     /// <summary>
     /// 测试数值
     /// </summary>
+    [Serializable]
     public class PrivateValue
     {
         public List<String> value { get; set; }

@@ -33,7 +33,8 @@ namespace WatchTestSystem.Utils.param.JSON
         TP_VALUE_TYPE = 12,
         LIGHTLEAK_VALUE = 13,
         BOOL2 = 14,
-        uint16 = 15
+        uint16 = 15,
+        DATA_FORMAT_SHORT = int16
     }
     /// <summary>
     /// Rule used to judge a test value.
@@ -64,6 +65,8 @@ namespace WatchTestSystem.Utils.param.JSON
     public enum SCANBAR_TYPE
     {
         YOUMING = 1,
-        MINDE = 2
+        MINDE = 2,
+        IAI = 3,
+        PARTNER = 4
     }
 }

@@ -6,6 +6,7 @@ namespace WatchTestSystem.Utils.param.JSON
     /// Serial port setup stored as text and numbers; the typed StopBits and Parity are derived by
     /// initSerialItem.
     /// </summary>
+    [Serializable]
     public class serialParam_list_item
     {
         public int id { get; set; }
