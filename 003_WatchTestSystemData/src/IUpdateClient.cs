@@ -30,7 +30,13 @@ namespace WatchTestSystem.Data
         /// <summary>
         /// 更新界面全局测试结果
         /// </summary>
-        device_test_globa_result
+        device_test_globa_result,
+        /// <summary>
+        /// The view model's names of all_btn_ui, all_device_list and device_test_result.
+        /// </summary>
+        UI_Measure_State = all_btn_ui,
+        UI_TestShow = all_device_list,
+        UI_NumState = device_test_result
     }
     /// <summary>
     /// Per-unit methods take the unit index; UpdateUintALL refreshes every unit at once.

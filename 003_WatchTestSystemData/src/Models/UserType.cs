@@ -18,6 +18,7 @@ namespace WatchTestSystem.Data.Models
         /// <summary>
         /// 正常的用户 普通人不能进入管理员界面
         /// </summary>
-        USER_NORMAL = 0
+        USER_NORMAL = 0,
+        Normal = USER_NORMAL
     }
 }

@@ -13,7 +13,11 @@ namespace WatchTestSystem.Data.MutiCardCheck
         RECV_FIRST_REAL_DATA,
         RECV_RESULT_STATE,
         RECV_STOP_CMD_STATE,
-        PC_SEND_STOP_STATE
+        PC_SEND_STOP_STATE,
+        /// <summary>
+        /// The board is idle: what judgeIfTestStart reports when no test runs.
+        /// </summary>
+        STOP = WAIT_STATE
 
     }
 }

@@ -1,6 +1,4 @@
 using System;
-using WatchTestSystem.Utils.master;
-using WatchTestSystem.Utils.message;
 using WatchTestSystem.Utils.utils;
 using WatchTestSystem.Utils.param.JSON;
 using System.Windows.Media;

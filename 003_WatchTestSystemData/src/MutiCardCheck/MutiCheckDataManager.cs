@@ -1,21 +1,17 @@
 using MvvmCross.ViewModels;
 using System;
 using System.Collections.Generic;
-using WatchTestSystem.Control.UI;
 using WatchTestSystem.Data.baseDir;
 using WatchTestSystem.Data.Models;
 using WatchTestSystem.Utils;
-using static WatchTestSystem.Utils.utils;
+using WatchTestSystem.Utils.utils;
 using System.Windows;
 using System.Windows.Media;
 using WatchTestSystem.Utils.genum;
-using WatchTestSystem.Data.selfWidget;
 using static WatchTestSystem.Utils.utils.lormezo_Delegete;
-using WatchTestSystem.Data.TestResult;
 using Newtonsoft.Json;
 using WatchTestSystem.Utils.Interface;
 using WatchTestSystem.Utils.Interface.Serial;
-using WatchTestSystem.Utils.delegateNative;
 using WatchTestSystem.Utils.param.mutiCheck;
 using System.Threading;
 using WatchTestSystem.Utils.param;
@@ -27,7 +23,7 @@ namespace WatchTestSystem.Data.MutiCardCheck
     /// and wait-time choices, and the active board. UI refreshes go through updateUI and are
     /// skipped while no UI interface has been set.
     /// </summary>
-    public class MutiCheckDataManager : utils.SingletonBase<MutiCheckDataManager>, IWatchTestInfoUpdate, MonitorInterface
+    public class MutiCheckDataManager : SingletonBase<MutiCheckDataManager>, IWatchTestInfoUpdate, MonitorInterface
     {
 
         private readonly object m_objLockDataManager = new object();
@@ -228,7 +224,7 @@ namespace WatchTestSystem.Data.MutiCardCheck
                 updateUI.UpdateUI(updateType.all_btn_ui);
                 updateUI.UpdateUI(updateType.all_device_list);
                 updateUI.UpdateUI(updateType.device_test_result);
-                utils.SingletonBase<MutiCheckDataManager>.GetInstance().UpdateUintALL();
+                SingletonBase<MutiCheckDataManager>.GetInstance().UpdateUintALL();
             }
         }
 
@@ -1030,7 +1026,7 @@ namespace WatchTestSystem.Data.MutiCardCheck
             allDevSelectState = true;
             myExeRunParam = new ParamExe();
 
-            paramManager = utils.SingletonBase<MutiCheckParamManager2>.GetInstance();
+            paramManager = SingletonBase<MutiCheckParamManager2>.GetInstance();
 
             if (!paramManager.readParam())
             {
@@ -1180,7 +1176,7 @@ namespace WatchTestSystem.Data.MutiCardCheck
         {
             get
             {
-                if (utils.SingletonBase<MutiCheckDataManager>.GetInstance().CurrentTestBoard == null)
+                if (SingletonBase<MutiCheckDataManager>.GetInstance().CurrentTestBoard == null)
                 {
                     Console.WriteLine("请先插入设备,并选择一个设备");
                     return null;

@@ -107,7 +107,7 @@ namespace WatchTestSystem.Data.MutiCardCheck
             var cmdProt = new MutiCheckSerialTypeTag.Protocol_recv();
             cmdProt.cmd = (byte)MutiCheckSerialTypeTag.PROT_CMD_ENUM.REQ_CMD_GET_VERSION;
             cmdProt.len = 0;
-            byte[] buffer = utils.UtilsTools.StructToBytes(cmdProt);
+            byte[] buffer = WatchTestSystem.Utils.utils.UtilsTools.StructToBytes(cmdProt);
             WriteBuffer(buffer, 0, buffer.Length);
         }
     }

@@ -1,7 +1,7 @@
 using WatchTestSystem.Utils.genum;
-using WatchTestSystem.Data.Interface;
 using WatchTestSystem.Data.baseDir;
 using WatchTestSystem.Utils.Interface.checkType;
+using myCDCSerialInt = WatchTestSystem.Utils.Interface.checkType.myCDCSerialInt;
 using WatchTestSystem.Utils.Interface.Serial;
 using WatchTestSystem.Utils.utils;
 using System;

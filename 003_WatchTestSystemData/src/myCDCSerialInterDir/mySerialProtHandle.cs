@@ -21,7 +21,7 @@ namespace WatchTestSystem.Data.myCDCSerialInterDir
         {
             throw new NotImplementedException();
         }
-        public genum.SerialType getCheckType()
+        public WatchTestSystem.Utils.genum.SerialType getCheckType()
         {
             throw new NotImplementedException();
         }

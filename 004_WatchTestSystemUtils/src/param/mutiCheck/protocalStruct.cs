@@ -6,14 +6,14 @@ namespace WatchTestSystem.Utils.param.mutiCheck
     //windows和下位机通信结构体
     [Serializable]
     [StructLayout(LayoutKind.Sequential, Pack = 1)]
-    internal class PLPowerOn
+    public class PLPowerOn
     {
         public ushort da;
         public float da_value;
     }
     [Serializable]
     [StructLayout(LayoutKind.Sequential, Pack = 1)]
-    internal class FactoryVoltConfig
+    public class FactoryVoltConfig
     {
         public ushort volt;
     }
