@@ -25,6 +25,8 @@ namespace WatchTestSystem.Data
             try
             {
                 string dbUrl = "";
+                // The address is the dbConfig.dbUrl setting of SerialParam.json.
+                ParamManager.GetInstance().readSerialParam();
                 switch (ParamManager.GetInstance().SettingConfig.dbConfig.dbUrl)
                 {
                     case null:
