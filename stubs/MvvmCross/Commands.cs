@@ -43,4 +43,11 @@ namespace MvvmCross.Navigation
     public interface IMvxNavigationService
     {
     }
+
+    /// <summary>
+    /// The navigation service the start hands to view models; nothing navigates through it.
+    /// </summary>
+    public class MvxNavigationService : IMvxNavigationService
+    {
+    }
 }

@@ -1,6 +1,8 @@
 // Stand-in for MvvmCross.ViewModels: only the members this program calls, doing their work plainly.
 using System;
 using System.Collections.ObjectModel;
+using System.Collections.Specialized;
+using System.Threading;
 using System.ComponentModel;
 using System.Linq.Expressions;
 using System.Threading.Tasks;
@@ -9,8 +11,35 @@ using MvvmCross.Navigation;
 
 namespace MvvmCross.ViewModels
 {
+    /// <summary>
+    /// An ObservableCollection that raises its change events on the thread that created it (the
+    /// UI thread), whichever thread changes it, so that bound lists may be changed from others.
+    /// </summary>
     public class MvxObservableCollection<T> : ObservableCollection<T>
     {
+        private readonly SynchronizationContext owner = SynchronizationContext.Current;
+
+        private void onOwner(Action raise)
+        {
+            if (owner == null || SynchronizationContext.Current == owner)
+            {
+                raise();
+            }
+            else
+            {
+                owner.Send(_ => raise(), null);
+            }
+        }
+
+        protected override void OnCollectionChanged(NotifyCollectionChangedEventArgs e)
+        {
+            onOwner(() => base.OnCollectionChanged(e));
+        }
+
+        protected override void OnPropertyChanged(PropertyChangedEventArgs e)
+        {
+            onOwner(() => base.OnPropertyChanged(e));
+        }
     }
 
     public interface IMvxViewModel : INotifyPropertyChanged
@@ -18,6 +47,13 @@ namespace MvvmCross.ViewModels
     }
 
     public interface IMvxViewModelLoader
+    {
+    }
+
+    /// <summary>
+    /// The loader the start hands to view models; nothing loads through it.
+    /// </summary>
+    public class MvxViewModelLoader : IMvxViewModelLoader
     {
     }
 

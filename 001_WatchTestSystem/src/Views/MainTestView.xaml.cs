@@ -310,6 +310,7 @@ namespace WatchTestSystem.Views
 
         private void Menubutton_SettingControlClick(object sender, System.Windows.RoutedEventArgs e)
         {
+            MutiCheckDataManager.GetInstance().changeAdapter.gotoSetting();
         }
         private void exit_UserControlClick(object sender, System.Windows.RoutedEventArgs e)
         {

@@ -9,7 +9,6 @@ using MvvmCross.Navigation;
 using System.Net.Sockets;
 using WatchTestSystem.Data.MutiCardCheck;
 using WatchTestSystem.Utils.utils;
-using WatchTestSystem.Data.FileLog;
 using WatchTestWindControl;
 
 namespace WatchTestSystem.CoreNet.ViewModels

@@ -1,6 +1,5 @@
 using Microsoft.Extensions.Logging;
 using MvvmCross;
-using MvvmCross.Base;
 using MvvmCross.Commands;
 using MvvmCross.Navigation;
 using MvvmCross.ViewModels;
@@ -192,6 +191,10 @@ namespace WatchTestSystem.CoreNet.ViewModels
             // The placeholder unit built from slot 0's stored parameters is what the slot
             // properties return while no board is selected.
             vaildTestUint = new CurrentTestUint(0, SingletonBase<MutiCheckParamManager2>.GetInstance().getTestUintParam(0));
+            // The serial manager reports boards to the data manager; boards already plugged in are
+            // found by a first check at start.
+            SingletonBase<MutiCheckSerialManager>.GetInstance().setMonitorInterface(SingletonBase<MutiCheckDataManager>.GetInstance());
+            SingletonBase<MutiCheckSerialManager>.GetInstance().doFirstUsbCheck();
         }
         /// <summary>
         /// Every display property here reads from the shared data manager singleton, so the view
@@ -557,12 +560,14 @@ namespace WatchTestSystem.CoreNet.ViewModels
         /********************************* Page Change *******************************************/
         public async void gotoSetting()
         {
+            PageWindows.ShowSetting();
         }
         public async void gotoTestItemAsync()
         { //未知功能,按照原本的逻辑没实现
         }
         public async void gotoLogAsync()
         {
+            PageWindows.ShowLog();
         }
         public void gotoHomeAsync()
         {

@@ -1,0 +1,39 @@
+using System;
+
+namespace WatchTestSystemControl
+{
+    /// <summary>
+    /// What a slot's button asks for.
+    /// </summary>
+    public enum TESTCMD
+    {
+        SET_PARAM,
+        START_TEST1,
+    }
+
+    public class TestUintHandleEventArgs : EventArgs
+    {
+        public TESTCMD CMD { get; }
+
+        public TestUintHandleEventArgs(TESTCMD cmd)
+        {
+            CMD = cmd;
+        }
+    }
+
+    public class HistorynfoHandleEventArgs : EventArgs
+    {
+    }
+
+    public class PageChangedEventArgs : EventArgs
+    {
+    }
+
+    public class UserInfoHandleEventArgs : EventArgs
+    {
+    }
+
+    public class TestItemModifyHandleEventArgs : EventArgs
+    {
+    }
+}
