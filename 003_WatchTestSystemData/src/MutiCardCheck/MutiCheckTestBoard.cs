@@ -423,6 +423,7 @@ namespace WatchTestSystem.Data.MutiCardCheck
                 {
                     IfBTVersion = frame.Text.Contains("BT");
                     DevID = frame.Text;
+                    received.Add(manager.IWatchTestNotify);
                     return;
                 }
                 switch (frame.Cmd)
