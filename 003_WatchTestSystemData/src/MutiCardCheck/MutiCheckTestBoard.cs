@@ -30,7 +30,7 @@ namespace WatchTestSystem.Data.MutiCardCheck
     /// </summary>
     public class MutiCheckTestBoard : IWatchTestUpdate, UintInterface, INotifyPropertyChanged
     {
-        public const int UINT_COUNT = 15;
+        public const int UINT_COUNT = MutiCheckParamManager2.UINT_COUNT;
         private const int START_ACK_TIMEOUT_MS = 1000;
         private const int START_RESEND_COUNT = 3;
         private const int STOP_ACK_TIMEOUT_MS = 2000;

@@ -6,73 +6,48 @@ using WatchTestSystem.Utils.utils;
 namespace WatchTestSystem.Utils.param
 {
     /// <summary>
-    /// Settings of the multi-card station, in ParamManager's pattern: the port settings
-    /// (SerialParam.json) and the 15 slot parameters (CurrentCheckParam.json). The slots are
-    /// station-wide: every board reads the same 15, as getTestUintParam has no board key. A
-    /// missing file gets the defaults written; unreadable content raises READ_PARAM_ERROR.
+    /// Settings of the multi-card station, in ParamManager's pattern: the port settings are
+    /// ParamManager's (SerialParam.json, read through readSerialParam) and the 15 slot parameters
+    /// are kept in CurrentCheckParam.json. The slots are station-wide: every board reads the same
+    /// 15, as getTestUintParam has no board key. A missing file gets the defaults written;
+    /// unreadable content raises READ_PARAM_ERROR.
     /// </summary>
     public class MutiCheckParamManager2 : SingletonBase<MutiCheckParamManager2>, paramBase
     {
         public const int UINT_COUNT = 15;
-        private const string SERIAL_FILE = "SerialParam.json";
         private const string CHECK_FILE = "CurrentCheckParam.json";
 
-        public SettingParam SettingConfig { get; set; }
+        public SettingParam SettingConfig => ParamManager.GetInstance().SettingConfig;
         public currentCheckConfig CheckConfig { get; set; }
 
         public MutiCheckParamManager2()
         {
-            SettingConfig = new SettingParam();
             CheckConfig = new currentCheckConfig();
             CheckConfig.defaultParamItem();
         }
 
         public bool readParam()
         {
-            string serialJson = UtilsTools.ReadLoaclFile(SERIAL_FILE);
+            ParamManager.GetInstance().readSerialParam();
             string checkJson = UtilsTools.ReadLoaclFile(CHECK_FILE);
+            if (checkJson == null)
+            {
+                UtilsTools.WriteLoaclFile(CHECK_FILE, JsonConvert.SerializeObject(CheckConfig));
+                return true;
+            }
             try
             {
-                if (serialJson != null)
+                currentCheckConfig check = JsonConvert.DeserializeObject<currentCheckConfig>(checkJson);
+                if (check.itemList.Count != UINT_COUNT)
                 {
-                    SettingParam setting = JsonConvert.DeserializeObject<SettingParam>(serialJson);
-                    foreach (serialParam_list_item item in setting.cdc_list)
-                    {
-                        item.initSerialItem();
-                    }
-                    foreach (serialParam_list_item item in setting.ble_list)
-                    {
-                        item.initSerialItem();
-                    }
-                    foreach (serialParam_list_item item in setting.scanBar_list)
-                    {
-                        item.initSerialItem();
-                    }
-                    SettingConfig = setting;
+                    throw new InvalidOperationException("slot count " + check.itemList.Count);
                 }
-                if (checkJson != null)
-                {
-                    currentCheckConfig check = JsonConvert.DeserializeObject<currentCheckConfig>(checkJson);
-                    if (check.itemList.Count != UINT_COUNT)
-                    {
-                        throw new InvalidOperationException("slot count " + check.itemList.Count);
-                    }
-                    CheckConfig = check;
-                }
+                CheckConfig = check;
             }
             catch (Exception ex)
             {
                 UtilsTools.ErrorLogs(ex.ToString());
                 throw new BaseException(ERROR_CODE.READ_PARAM_ERROR, ex, null, "读取参数错误");
-            }
-
-            if (serialJson == null)
-            {
-                UtilsTools.WriteLoaclFile(SERIAL_FILE, JsonConvert.SerializeObject(SettingConfig));
-            }
-            if (checkJson == null)
-            {
-                UtilsTools.WriteLoaclFile(CHECK_FILE, JsonConvert.SerializeObject(CheckConfig));
             }
             return true;
         }

@@ -454,12 +454,12 @@ namespace WatchTestSystem.Utils.Interface.Serial
 
         public override byte[] serialWriteAsyncNewLine(byte[] buffer, int offset, int count, int timeout)
         {
-            return exchangeWithHandle(m_serialPort, _syncRoot, buffer, timeout, maxSerialLen, lineNotEnded);
+            return SendDirectCmdWaitReturn(buffer, count, timeout, lineNotEnded);
         }
 
         public override byte[] serialWriteAsyncNewLineWaitConnect(byte[] buffer, int offset, int count, int timeout)
         {
-            return exchangeWithHandle(m_serialPort, _syncRoot, buffer, timeout, maxSerialLen, connectNotSeen);
+            return SendDirectCmdWaitReturn(buffer, count, timeout, connectNotSeen);
         }
 
         /// <summary>
@@ -467,7 +467,7 @@ namespace WatchTestSystem.Utils.Interface.Serial
         /// </summary>
         public override byte[] serialReadALineAsync(int timeout)
         {
-            return exchangeWithHandle(m_serialPort, _syncRoot, new byte[0], timeout, maxSerialLen, lineNotEnded);
+            return SendDirectCmdWaitReturn(new byte[0], 0, timeout, lineNotEnded);
         }
 
         /// <summary>
