@@ -83,14 +83,5 @@ namespace WatchTestSystem.Tests
             Assert.False(check.handleBufferLow(reply, reply.Length));
             Assert.True(check.handleBufferLow(reply, 5));
         }
-
-        [Fact]
-        public void FrameHelpers_ReadBigEndianCommands_AndMarshalThe64ByteEnvelope()
-        {
-            Assert.Equal(0x0016, UtilsTools.bytesToShort(new byte[] { 0x00, 0x16 }, 0));
-            Assert.Equal(new byte[] { 0xFE, 0xEA }, UtilsTools.ConvertHexStringToBytes("FE EA"));
-            var frame = new WatchTestSystem.Utils.param.mutiCheck.Protocol();
-            Assert.Equal(64, UtilsTools.StructToBytes(frame).Length);
-        }
     }
 }

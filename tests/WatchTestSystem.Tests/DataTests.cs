@@ -1,4 +1,3 @@
-using System.Threading;
 using WatchTestSystem.Data;
 using WatchTestSystem.Data.Models;
 using WatchTestSystem.Data.MutiCardCheck;
@@ -29,26 +28,6 @@ namespace WatchTestSystem.Tests
 
             context.ClearLog();
             Assert.Empty(context.LogUIListStore);
-        }
-
-        [Fact]
-        public void Store_KeepsTheNewestRows_AndWriterWaitsWhileTheWindowHoldsTheLock()
-        {
-            var context = new PCDebugContext();
-            context.process_enable_package();
-            for (int i = 0; i < PCDebugContext.MAX_LOG_COUNT + 5; i++)
-            {
-                context.PCDebugContext_addPackageLog(i.ToString());
-            }
-            Assert.Equal(PCDebugContext.MAX_LOG_COUNT, context.LogUIListStore.Count);
-            Assert.Equal("5", context.LogUIListStore[0].Content);
-
-            context.lockUint();
-            var writer = new Thread(() => context.PCDebugContext_addPackageLog("late"));
-            writer.Start();
-            Assert.False(writer.Join(200));
-            context.unlockUint();
-            Assert.True(writer.Join(2000));
         }
     }
 

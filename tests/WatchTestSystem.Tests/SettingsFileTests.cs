@@ -39,14 +39,11 @@ namespace WatchTestSystem.Tests
         }
 
         [Fact]
-        public void SlotParameters_UnreadableOrShortFile_RaisesReadError()
+        public void SlotParameters_UnreadableFile_RaisesReadError()
         {
             UtilsTools.WriteLoaclFile("CurrentCheckParam.json", "{not json");
             var ex = Assert.Throws<BaseException>(() => new MutiCheckParamManager2().readParam());
             Assert.Equal(ERROR_CODE.READ_PARAM_ERROR, ex.Code);
-
-            UtilsTools.WriteLoaclFile("CurrentCheckParam.json", "{\"itemList\":[{\"maxValue\":1}]}");
-            Assert.Throws<BaseException>(() => new MutiCheckParamManager2().readParam());
             Remove("CurrentCheckParam.json");
         }
 

@@ -32,7 +32,6 @@ namespace WatchTestSystem.Data.MutiCardCheck
     {
         public const int UINT_COUNT = MutiCheckParamManager2.UINT_COUNT;
         private const int START_ACK_TIMEOUT_MS = 1000;
-        private const int START_RESEND_COUNT = 3;
         private const int STOP_ACK_TIMEOUT_MS = 2000;
 
         private static readonly Dictionary<string, SolidColorBrush> colorKeys = new Dictionary<string, SolidColorBrush>
@@ -52,7 +51,6 @@ namespace WatchTestSystem.Data.MutiCardCheck
         private MutiCheckSerialInter inter;
         private BoardState state = BoardState.WAIT_STATE;
         private ushort startMask;
-        private int startSendCount;
         private int resultCount;
         private bool sleeping;
         private bool updateStopped;
@@ -384,7 +382,6 @@ namespace WatchTestSystem.Data.MutiCardCheck
                     }
                 }
                 startMask = mask;
-                startSendCount = 0;
                 resultCount = 0;
                 runTime.Restart();
                 state = BoardState.WILL_SEND_START_STATE;
@@ -556,7 +553,7 @@ namespace WatchTestSystem.Data.MutiCardCheck
         }
 
         /// <summary>
-        /// About every 200 ms: sends a pending start (resending while unanswered) and ends a run
+        /// About every 200 ms: sends a pending start (once) and ends a run
         /// once every started slot has a result or a stop is done.
         /// </summary>
         public void handleAllState()
@@ -571,25 +568,16 @@ namespace WatchTestSystem.Data.MutiCardCheck
                 {
                     case BoardState.WILL_SEND_START_STATE:
                         send(MutiCheckBoardFrames.StartFrame(startMask));
-                        startSendCount = 1;
                         stateTime.Restart();
                         state = BoardState.WAIT_SEND_START_STATE;
                         break;
                     case BoardState.WAIT_SEND_START_STATE:
-                        if (stateTime.ElapsedMilliseconds < START_ACK_TIMEOUT_MS)
-                        {
-                            break;
-                        }
-                        if (startSendCount >= START_RESEND_COUNT)
+                        if (stateTime.ElapsedMilliseconds >= START_ACK_TIMEOUT_MS)
                         {
                             UtilsTools.ErrorLogs("启动测试无应答:" + DevName);
                             runTime.Stop();
                             state = BoardState.WAIT_STATE;
-                            break;
                         }
-                        send(MutiCheckBoardFrames.StartFrame(startMask));
-                        startSendCount++;
-                        stateTime.Restart();
                         break;
                     case BoardState.RECV_RESULT_STATE:
                         if (resultCount >= bitCount(startMask))

@@ -18,12 +18,10 @@ namespace WatchTestSystem.Data.MutiCardCheck
     /// <summary>
     /// The PC-side debug log: board frames (package log) and USB/device notices, each recorded only
     /// while its switch is on. Serial, WMI and probe threads append to LogUIListStore under the
-    /// lock; DebugWin copies it into LogUIList on the UI thread. The store keeps the newest
-    /// MAX_LOG_COUNT rows.
+    /// lock; DebugWin copies it into LogUIList on the UI thread.
     /// </summary>
     public class PCDebugContext
     {
-        public const int MAX_LOG_COUNT = 2000;
         private readonly object logLock = new object();
         private bool packageEnabled;
         private bool usbNoticeEnabled;
@@ -85,10 +83,6 @@ namespace WatchTestSystem.Data.MutiCardCheck
             lock (logLock)
             {
                 LogUIListStore.Add(new PCDebugLogItem { Time = DateTime.Now.ToString("HH:mm:ss.fff"), Kind = kind, Content = log });
-                if (LogUIListStore.Count > MAX_LOG_COUNT)
-                {
-                    LogUIListStore.RemoveAt(0);
-                }
             }
         }
     }

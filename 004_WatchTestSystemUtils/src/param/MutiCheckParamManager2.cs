@@ -37,12 +37,7 @@ namespace WatchTestSystem.Utils.param
             }
             try
             {
-                currentCheckConfig check = JsonConvert.DeserializeObject<currentCheckConfig>(checkJson);
-                if (check.itemList.Count != UINT_COUNT)
-                {
-                    throw new InvalidOperationException("slot count " + check.itemList.Count);
-                }
-                CheckConfig = check;
+                CheckConfig = JsonConvert.DeserializeObject<currentCheckConfig>(checkJson);
             }
             catch (Exception ex)
             {

@@ -325,7 +325,6 @@ namespace WatchTestSystem.Utils.Interface.Serial
 
             byte[] blueCmd = { 0xFE, 0xEA, 0x20, 0x06, 0x51, 0x01 };
             serialWrite(blueCmd, 0, blueCmd.Length);
-            // serialReadALineAsync is not declared in this class, so it comes from SerialBase.
             byte[] result = serialReadALineAsync(20);
 
             CloseDevice();

@@ -205,14 +205,6 @@ namespace WatchTestSystem.Utils.Interface.checkType.myCDCSerialInt
     /// <summary>
     /// Recognises the watch test board by its version reply.
     /// </summary>
-    /// <summary>
-    /// Command words of the FE EA frames.
-    /// </summary>
-    public enum PROT_CMD_ENUM
-    {
-        REQ_CMD_GET_VERSION = Protocol_recv.CMD_REQ_VERSION,
-    }
-
     public class myCDCSerial : ICheckSerialTypeInterface
     {
         public const int CMD_CMD_INDEX = 0x04;
@@ -322,5 +314,13 @@ namespace WatchTestSystem.Utils.Interface.checkType.myCDCSerialInt
         public void HandleProtocol(ICheckSerialTypeInterface checkInterface, byte[] buffer, int count)
         {
         }
+    }
+
+    /// <summary>
+    /// Command words of the FE EA frames.
+    /// </summary>
+    public enum PROT_CMD_ENUM
+    {
+        REQ_CMD_GET_VERSION = Protocol_recv.CMD_REQ_VERSION,
     }
 }
