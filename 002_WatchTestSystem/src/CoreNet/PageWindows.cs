@@ -12,7 +12,7 @@ namespace WatchTestSystem.CoreNet
         /// <summary>
         /// The settings window (DebugPage) on the selected board's run-time parameters; what it
         /// changes in the alarm switch, server address and device-ID length goes back to the data
-        /// manager, which saves it.
+        /// manager, which saves it, unless the window was cancelled.
         /// </summary>
         public static void ShowSetting()
         {
@@ -24,6 +24,10 @@ namespace WatchTestSystem.CoreNet
             }
             DebugPage page = new DebugPage(dataManager.DevRunTimeParam, dataManager.AlarmVoiceSwitch, dataManager.ServerPostUrl, dataManager.DeviceIDLen);
             page.ShowDialog();
+            if (page.OperCode == operResult.CLOSE_CANCLE)
+            {
+                return;
+            }
             dataManager.AlarmVoiceSwitch = page.AlarmVoiceSwitch;
             dataManager.ServerPostUrl = page.ServerPostUrl;
             dataManager.DeviceIDLen = page.DeviceIDLen;

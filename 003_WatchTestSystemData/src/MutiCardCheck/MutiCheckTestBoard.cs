@@ -140,6 +140,13 @@ namespace WatchTestSystem.Data.MutiCardCheck
         {
             PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(name));
         }
+
+        private void notifyTotals()
+        {
+            notify(nameof(_totalValue));
+            notify(nameof(_totalOkValue));
+            notify(nameof(_totalErrorValue));
+        }
         #endregion
 
         #region 连接
@@ -506,6 +513,7 @@ namespace WatchTestSystem.Data.MutiCardCheck
             _totalValue++;
             _totalPrecentValue = _totalOkValue * 100 / _totalValue;
             resultCount++;
+            notifyTotals();
             manager.IStaticsNotify();
         }
         #endregion
@@ -639,6 +647,7 @@ namespace WatchTestSystem.Data.MutiCardCheck
                 _totalErrorValue = 0;
                 _totalPrecentValue = 0;
             }
+            notifyTotals();
             manager.IStaticsNotify();
         }
         #endregion

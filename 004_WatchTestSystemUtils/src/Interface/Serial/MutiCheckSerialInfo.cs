@@ -228,8 +228,15 @@ namespace WatchTestSystem.Utils.Interface.Serial
         {
             if (isInit)
             {
-                m_serialPort.Close();
-                m_serialPort.Dispose();
+                try
+                {
+                    m_serialPort.Close();
+                    m_serialPort.Dispose();
+                }
+                catch (Exception ex)
+                {
+                    UtilsTools.ErrorLogs("关闭串口" + m_comName + "时报错");
+                }
             }
         }
 
