@@ -12,6 +12,7 @@ namespace WatchTestSystem.Data
             if (item.getValueType() == TestItemValueType.DATA_FORMAT_SHORT && item.cmd.CompareTo(readRSSI) == 0 && item.valueCount == 1)
             {
                 byte[] rssiBuffer = new byte[cmd.Length + 2 * item.valueCount];
+                cmd.CopyTo(rssiBuffer, 0);
                 string orignStr = UtilsTools.byteToString(orignBuffer);
                 string[] orignSlip = orignStr.Split(new char[] { '\r', '\n' });
                 int indexStr = -1;

@@ -140,6 +140,10 @@ namespace WatchTestSystem.Data
                 
 
             }
+            if (request.ErrorSelectIndex != 0)
+            {
+                filters.Add(filterBuilder.Where(x => x.errorTestResultList.Any(e => e.TestName == request.TestError)));
+            }
             return filters;
         }
         public ObservableCollection<HistoryStoreItem> Oper_getTestResultInfo(ScanTestResultParam scanParam, int pageSize, int pageIndex, string timeFeildName)
@@ -222,8 +226,7 @@ namespace WatchTestSystem.Data
                 item.testResultList = testResultList;
                 item.errorTestResultList = errorTestList;
                 item.testResult = testResult;
-                LocalDatabaseOper.GetInstance().Oper_addHistoryStoreItem(item);
-                return true;
+                return LocalDatabaseOper.GetInstance().Oper_addHistoryStoreItem(item);
             }
             catch (Exception)
             {

@@ -338,12 +338,11 @@ namespace WatchTestSystem.Data
             }
             catch (MongoWriteException wex)
             {
-                var bwex = wex.InnerException as MongoBulkWriteException;
-                if (bwex != null && bwex.HResult == -2146233088)
+                if (wex.WriteError != null && wex.WriteError.Category == ServerErrorCategory.DuplicateKey)
                 {
                     throw new Exception("插入重复的键！");
                 }
-                throw new Exception(bwex.Message);
+                throw new Exception(wex.Message);
             }
             catch (Exception ex)
             {
@@ -360,12 +359,11 @@ namespace WatchTestSystem.Data
             }
             catch (MongoWriteException wex)
             {
-                var bwex = wex.InnerException as MongoBulkWriteException;
-                if (bwex != null && bwex.HResult == -2146233088)
+                if (wex.WriteError != null && wex.WriteError.Category == ServerErrorCategory.DuplicateKey)
                 {
                     throw new Exception("插入重复的键！");
                 }
-                throw new Exception(bwex.Message);
+                throw new Exception(wex.Message);
             }
             catch (Exception ex)
             {

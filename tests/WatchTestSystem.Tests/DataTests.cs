@@ -1,6 +1,11 @@
+using System.Text;
+using Newtonsoft.Json;
 using WatchTestSystem.Data;
+using WatchTestSystem.Data.blutoothAdapterDir;
 using WatchTestSystem.Data.Models;
 using WatchTestSystem.Data.MutiCardCheck;
+using WatchTestSystem.Utils.genum;
+using WatchTestSystem.Utils.param.JSON;
 using Xunit;
 
 namespace WatchTestSystem.Tests
@@ -41,6 +46,25 @@ namespace WatchTestSystem.Tests
         public void Authority_MapsToUserType(string auth, UserType expected)
         {
             Assert.Equal(expected, new UserInfoItem { UserAuth = auth }.getUserType());
+        }
+    }
+
+    public class BluetoothAdapterTests
+    {
+        [Fact]
+        public void RssiReply_BecomesAFrameWithTheCommandHeader_AndTheValueLowByteFirst()
+        {
+            var item = JsonConvert.DeserializeObject<TestItem>("{\"name\":\"rssi\",\"compareType\":\"RANGE\",\"valueType\":\"int16\",\"InterfaceType\":\"BLUE\",\"itemName\":\"rssi\",\"valueCount\":1,\"cmd\":\"AT+RSSI?\"}");
+            item.initTestItem();
+            byte[] frame = new BlueHostToStandard().ToStardProtocol(item, Encoding.ASCII.GetBytes("OK\r\nRSSI(dB): -60\r\n"), new byte[] { 0x31, 0x00, 0x00, 0x05 });
+            Assert.Equal(new byte[] { 0x31, 0x00, 0x00, 0x05, 0xC4, 0xFF }, frame);
+        }
+
+        [Fact]
+        public void LinkCheck_WithoutAReply_ReportsNoConnection()
+        {
+            var adapter = new blutoothAdapter(SerialType.BLUETOOTH_ADAPTER, 0, null, null);
+            Assert.False(adapter.connectCheckInWork(0, "AABBCCDDEEFF"));
         }
     }
 

@@ -114,6 +114,8 @@ namespace WatchTestSystem.Tests
 
             var page = Db.Oper_getTestResultInfo(new ScanTestResultParam { MacAddr = ":0" }, 2, 1, "StartTime");
             Assert.Equal(new[] { "AA:01" }, page.Select(h => h.watchMac));
+            page = Db.Oper_getTestResultInfo(new ScanTestResultParam { MacAddr = ":0", ErrorSelectIndex = 1, TestError = "item1" }, 1, 0, "StartTime");
+            Assert.Equal(new[] { "AA:02" }, page.Select(h => h.watchMac));
 
             HistoryStoreItem first = Db.Oper_getTestResultInfo(new ScanTestResultParam { MacAddr = "AA:01" }, 10, 0, "StartTime").Single();
             Assert.True(Db.Oper_delHistoryInfo(first));

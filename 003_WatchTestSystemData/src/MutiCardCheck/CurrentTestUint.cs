@@ -124,8 +124,8 @@ namespace WatchTestSystem.Data.MutiCardCheck
                     this.paramCheck.IsCheck = value;
                     
                     // The new enable state is written back through the current board right after
-                    // it changes. Any exception from the model or from writeParam is caught, so
-                    // this setter never throws, unlike the numeric setters.
+                    // it changes. Any exception from the model or from writeParam is caught and
+                    // logged, so this setter never throws, unlike the numeric setters.
                     if (SingletonBase<MutiCheckDataManager>.GetInstance().CurrentTestBoard!=null)
                     {
                         SingletonBase<MutiCheckDataManager>.GetInstance().CurrentTestBoard.writeParam();
@@ -133,6 +133,7 @@ namespace WatchTestSystem.Data.MutiCardCheck
                 }
                 catch (Exception e)
                 {
+                    UtilsTools.ErrorLogs("使能参数保存错误:" + e.ToString());
                 }
             }
         }
@@ -457,7 +458,7 @@ namespace WatchTestSystem.Data.MutiCardCheck
             this.checkResult2 = checkResult2;
             this.checkResultEnd = checkResultEnd;
             this.chargeAColorForeground = chargeCurrentForeground;
-            this.idleAColorForeground = chargeCurrentForeground;
+            this.idleAColorForeground = idleCurrentForeground;
             this.checkProcessColorForeground = "error";
             this.FrameBorderBrushColor = "error";
             this.checkResultEndBackgroundColor = "error";
@@ -490,7 +491,7 @@ namespace WatchTestSystem.Data.MutiCardCheck
             this.checkResult2 = checkResult2;
             this.checkResultEnd = checkResultEnd;
             this.chargeAColorForeground = chargeCurrentForeground;
-            this.idleAColorForeground = chargeCurrentForeground;
+            this.idleAColorForeground = idleCurrentForeground;
             this.checkProcessColorForeground = "error";
             this.FrameBorderBrushColor = "error";
             this.checkResultEndBackgroundColor = "error";
@@ -546,7 +547,7 @@ namespace WatchTestSystem.Data.MutiCardCheck
             this.checkResult2 = checkResult2;
             this.checkResultEnd = checkResultEnd;
             this.chargeAColorForeground = chargeCurrentForeground;
-            this.idleAColorForeground = chargeCurrentForeground;
+            this.idleAColorForeground = idleCurrentForeground;
             this.checkProcessColorForeground = "normal";
             this.FrameBorderBrushColor = "normal";
             this.checkResultEndBackgroundColor = "normal";
@@ -583,7 +584,7 @@ namespace WatchTestSystem.Data.MutiCardCheck
             this.checkResult2 = checkResult2;
             this.checkResultEnd = checkResultEnd;
             this.chargeAColorForeground = chargeCurrentForeground;
-            this.idleAColorForeground = chargeCurrentForeground;
+            this.idleAColorForeground = idleCurrentForeground;
             this.checkProcessColorForeground = "normal";
             this.FrameBorderBrushColor = "normal";
             this.checkResultEndBackgroundColor = "normal";

@@ -1115,14 +1115,14 @@ namespace WatchTestSystem.Data.MutiCardCheck
                     {
                         interfaceID = -1;
                     }
-                    // If the selection is still set and other boards remain, the else branch
-                    // clears CurrentTestBoard while interfaceID keeps its value.
+                    // Removing another board keeps the selection; removing the selected one moves it
+                    // to the first remaining board, or clears it when none is left.
                     if (interfaceID == -1 && allUint.Count != 0)//默认选择第一个设备
                     {
                         interfaceID = allUint[0].interfaceAdd.interfaceID;
                         CurrentTestBoard = allUint[0];
                     }
-                    else
+                    else if (interfaceID == -1)
                     {
                         CurrentTestBoard = null;
                     }

@@ -106,17 +106,19 @@ namespace WatchTestSystem.Data.blutoothAdapterDir
         }
 
         /// <summary>
-        /// IfPrepare always ends true; the two earlier assignments are overwritten.
+        /// IfPrepare ends true only when the UUID command is answered and the ready line arrives.
         /// </summary>
         void prepareBlue()
         {
             if (!SendCmdWaitOK(CONFIG_UUID))
             {
                 IfPrepare = false;
+                return;
             }
             if (!WaitString(CONNECT_READY))
             {
                 IfPrepare = false;
+                return;
             }
             IfPrepare = true;
         }
@@ -191,10 +193,8 @@ namespace WatchTestSystem.Data.blutoothAdapterDir
             string tmpResult;
             cmdContent = UtilsTools.stringToByte("AT+STATE?");
             respContent = WriteBufferAsyncNewLine(cmdContent, 0, cmdContent.Length, 5);
-            // No null check here, so the Contains call relies on byteToString handling a null
-            // reply.
             tmpResult = UtilsTools.byteToString(respContent);
-            if (tmpResult.Contains("OK+Get:1"))
+            if (tmpResult != null && tmpResult.Contains("OK+Get:1"))
             {
                 return true;
             }
@@ -221,7 +221,7 @@ namespace WatchTestSystem.Data.blutoothAdapterDir
                             cmdContent = UtilsTools.stringToByte("AT+STATE?");
                             respContent = WriteBufferAsyncNewLine(cmdContent, 0, cmdContent.Length, 2);
                             tmpResult = UtilsTools.byteToString(respContent);
-                            if (tmpResult.Contains("OK+Get:1"))
+                            if (tmpResult != null && tmpResult.Contains("OK+Get:1"))
                             {
                                 UtilsTools.BlueLogs(uintIndex, "blue connect ok when Testing");
                                 return true;
@@ -265,7 +265,7 @@ namespace WatchTestSystem.Data.blutoothAdapterDir
                     cmdContent = UtilsTools.stringToByte("AT+STATE?");
                     respContent = WriteBufferAsyncNewLine(cmdContent, 0, cmdContent.Length, ParamManager.GetInstance().BlueResendTime);
                     string tResult = UtilsTools.byteToString(respContent);
-                    if (tResult.Contains("OK+Get:1"))
+                    if (tResult != null && tResult.Contains("OK+Get:1"))
                     {
                         UtilsTools.BlueLogs(uintIndex, macCode + " connect success");
                         return true;
@@ -323,7 +323,7 @@ namespace WatchTestSystem.Data.blutoothAdapterDir
             //发断开连接前检查是否连接
             CMD = UtilsTools.stringToByte("AT+STATE?");
             temp = WriteBufferAsyncNewLine(CMD, 0, CMD.Length, 2);
-            if (UtilsTools.byteToString(temp).Contains("OK+Get:0"))
+            if (temp != null && UtilsTools.byteToString(temp).Contains("OK+Get:0"))
             {
                 UtilsTools.BlueLogs(uintIndex, "NotConnect");
                 return true;
