@@ -38,6 +38,7 @@ namespace WatchTestSystem.Tests
             Assert.True(check.handleBufferLow(new byte[8], 8));
             Assert.False(check.handleBufferLow(Encoding.ASCII.GetBytes("xxEMK850"), 8));
             Assert.True(check.handleTypeBuffer(VersionReply("EMK850"), 64));
+            Assert.False(check.handleTypeBuffer(VersionReply("WATCHTEST"), 64));
             Assert.False(check.handleTypeBuffer(VersionReply("EMK850", 0x33), 64));
             Assert.False(check.handleTypeBuffer(VersionReply("EMK850"), 63));
         }

@@ -27,6 +27,27 @@ namespace WatchTestSystem.Tests
         }
 
         [Fact]
+        public void TestCsv_PrintsTheFirstRecordOfItsFile()
+        {
+            string dir = Path.Combine(Directory.GetCurrentDirectory(), "testdata", DateTime.Now.ToString("yyyyMMddHH"));
+            Directory.CreateDirectory(dir);
+            File.WriteAllText(Path.Combine(dir, "foo.csv"), "Identifier,name,IsBool,Constant\n1,a,yes,C-42\n");
+            var output = new StringWriter();
+            TextWriter console = Console.Out;
+            Console.SetOut(output);
+            try
+            {
+                myCsvHelper.testCsv("foo.csv");
+            }
+            finally
+            {
+                Console.SetOut(console);
+            }
+            Assert.Equal("C-42", output.ToString().Trim());
+            File.Delete(Path.Combine(dir, "foo.csv"));
+        }
+
+        [Fact]
         public void TestRecord_WithoutFolder_IsRefused()
         {
             Assert.False(myCsvHelper.WriteTestRecord("", "r.csv", new List<ItemTestResult>()));

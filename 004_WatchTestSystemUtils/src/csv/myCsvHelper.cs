@@ -16,8 +16,8 @@ namespace WatchTestSystem.Utils.csv
     {
         /// <summary>
         /// Ensures testdata\&lt;yyyyMMddHH&gt;\fileName exists under the working directory,
-        /// creating it empty if needed, then reads one Foo record and prints it. Any exception is
-        /// printed and swallowed.
+        /// creating it empty if needed, then reads the header and the first Foo record and prints
+        /// it; an empty file prints nothing. Any exception is printed and swallowed.
         /// </summary>
         public static void testCsv(string fileName)
         {
@@ -46,9 +46,12 @@ namespace WatchTestSystem.Utils.csv
                         StreamReader sr = new StreamReader(dir);
                         using (var csv = new CsvReader(sr, System.Globalization.CultureInfo.InvariantCulture, false))
                         {
-                            var record = csv.GetRecord<Foo>();
-                            if (record != null)
-                                Console.WriteLine(record.Constant1 ?? "");
+                            if (csv.Read() && csv.ReadHeader() && csv.Read())
+                            {
+                                var record = csv.GetRecord<Foo>();
+                                if (record != null)
+                                    Console.WriteLine(record.Constant1 ?? "");
+                            }
                         }
                         sr.Dispose();
                     }

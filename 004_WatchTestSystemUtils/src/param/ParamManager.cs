@@ -210,13 +210,12 @@ namespace WatchTestSystem.Utils.param
                 //转换为对象才能使用
                 try
                 {
-                    // The file content replaces the object, so "null" in the file yields a null
-                    // TestItemConfig.
                     TestItemConfig = JsonConvert.DeserializeObject<param.JSON.TestItemList>(readJson);
                     if (TestItemConfig == null)
                     {
-                        // Serializing null gives the text "null", so the file is rewritten with
-                        // that same content and the object stays null.
+                        // A file holding only "null" is rewritten with the empty defaults, as a
+                        // missing file is.
+                        TestItemConfig = new param.JSON.TestItemList();
                         string json = JsonConvert.SerializeObject(TestItemConfig);
                         if (json != null)
                         {

@@ -834,7 +834,7 @@ namespace WatchTestSystem.Utils.Interface.Serial
                 {
                
                     int bf = 0;
-                    byte[] resultRecv = SendMessage(buffer, new TimeSpan(0, 0, 1), maxSerialLen, ref bf);
+                    byte[] resultRecv = SendMessageByHandle(buffer, new TimeSpan(0, 0, 1), maxSerialLen, ref bf);
 
                     
 

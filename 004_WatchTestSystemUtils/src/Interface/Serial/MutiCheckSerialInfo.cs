@@ -87,9 +87,13 @@ namespace WatchTestSystem.Utils.Interface.Serial
 
         public override bool testVaildPort()
         {
+            bool wasOpen = m_serialPort.IsOpen;
             if (OpenDevice())
             {
-                CloseDevice();
+                if (!wasOpen)
+                {
+                    CloseDevice();
+                }
 
                 return true;
             }
@@ -107,7 +111,8 @@ namespace WatchTestSystem.Utils.Interface.Serial
         }
 
         /// <summary>
-        /// Takes a port that is shared with the caller; CloseDevice disposes it.
+        /// Takes a port that is shared with the caller; testVaildPort and sendCheckMessage leave it
+        /// open, CloseDevice disposes it.
         /// </summary>
         public MutiCheckSerialInfo(string comName, serialParam_list_item param,SerialPort portIn) : base(comName, param)
         {
@@ -116,8 +121,8 @@ namespace WatchTestSystem.Utils.Interface.Serial
 
 
         /// <summary>
-        /// Unlike the Bluetooth version, only the latest chunk is checked, not the accumulated
-        /// buffer, so a frame split across reads fails the header test.
+        /// The checker sees the whole reply gathered so far, so a frame split across reads is
+        /// still recognised.
         /// </summary>
         private byte[] SendMessage(byte[] message, TimeSpan timeout, int waitMaxCount, ref int bufferCount)
         {
@@ -156,11 +161,8 @@ namespace WatchTestSystem.Utils.Interface.Serial
 
                         if (getICheckSerialTypeInterface() != null)
                         {
-                            // Checking readBuf with read means the header bytes must arrive in
-                            // this same chunk.
-                            handle = getICheckSerialTypeInterface().handleBufferLow(readBuf, read);
-                          
                             bufferCount = bufferCount + read;
+                            handle = getICheckSerialTypeInterface().handleBufferLow(result, bufferCount);
                         }
                     }
 
@@ -204,6 +206,7 @@ namespace WatchTestSystem.Utils.Interface.Serial
 
                 if (buffer != null)
                 {
+                    bool wasOpen = m_serialPort.IsOpen;
                     if (!OpenDevice())
                     {
                         return false;
@@ -213,7 +216,11 @@ namespace WatchTestSystem.Utils.Interface.Serial
                     // The CDC probe gets only 1 s.
                     byte[] resultRecv = SendMessage(buffer, new TimeSpan(0, 0, 1), maxSerialLen, ref bf);
 
-                    CloseDevice();
+                    // A port that was open before, such as one shared with its caller, stays open.
+                    if (!wasOpen)
+                    {
+                        CloseDevice();
+                    }
 
                     if (resultRecv != null)
                     {

@@ -11,7 +11,7 @@ namespace WatchTestSystem.Utils.param.DataProcess
     /// </summary>
     public class not_equal_function : functionBase
     {
-        public not_equal_function() : base("等于") { }
+        public not_equal_function() : base("不等于") { }
         /// <summary>
         /// The casts below are unboxing, so each argument must be boxed as exactly the listed type.
         /// For example, a boxed int passed where long is expected throws, and that surfaces as

@@ -19,7 +19,7 @@ namespace WatchTestSystem.Utils.param.mutiCheck
     }
     [Serializable]
     [StructLayout(LayoutKind.Sequential, Pack = 1)]
-    internal class Sample
+    internal struct Sample
     {
         public ushort voltage;
         public short current;
@@ -43,10 +43,9 @@ namespace WatchTestSystem.Utils.param.mutiCheck
     {
         public uint sequence;                                                                            //消息递增序号，4字节
         /// <summary>
-        /// SizeConst counts array elements, not bytes, so this asks for 56 Sample entries while the
-        /// array holds 56/4 = 14.
+        /// SizeConst counts array elements, not bytes: 56 bytes hold 56/4 = 14 Sample entries.
         /// </summary>
-        [MarshalAs(UnmanagedType.ByValArray, SizeConst = Protocol.PROTO_SIZE - 8)]
+        [MarshalAs(UnmanagedType.ByValArray, SizeConst = (Protocol.PROTO_SIZE - 8) / 4)]
         public Sample[] samples = new Sample[56 / 4];                             //56字节,每个结构体占用4字节,故总共可以存放56/4个结构体
     };
     [Serializable]

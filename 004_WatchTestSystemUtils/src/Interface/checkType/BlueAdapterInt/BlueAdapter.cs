@@ -109,10 +109,14 @@ namespace WatchTestSystem.Utils.Interface.checkType.BlueAdapterInt
         }
 
         /// <summary>
-        /// Throws for an ID outside 0 to 5, including 15.
+        /// An ID outside 0 to 5, such as the 15 given when all slots are in use, frees nothing.
         /// </summary>
         public void uninstallInterfaceID(int interfaceID)
         {
+            if (interfaceID < 0 || interfaceID >= arrayModuleID.Count)
+            {
+                return;
+            }
             ((blueModuleID)arrayModuleID[interfaceID]).ifUse = false;
         }
     }

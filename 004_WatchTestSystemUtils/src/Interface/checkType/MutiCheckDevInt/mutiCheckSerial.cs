@@ -78,8 +78,8 @@ namespace WatchTestSystem.Utils.Interface.checkType.MutiCheckDevInt
         }
 
         /// <summary>
-        /// Accepts the first 64-byte frame that starts with FE EA and then blocks the calling
-        /// thread for 500 ms before returning.
+        /// Accepts the first 64-byte frame that starts with FE EA and carries the EMK850 marker, and
+        /// then blocks the calling thread for 500 ms before returning.
         /// </summary>
         public bool handleTypeBuffer(byte[] buffer, int bufferCount)
         {
@@ -89,7 +89,7 @@ namespace WatchTestSystem.Utils.Interface.checkType.MutiCheckDevInt
             {
                 Protocol_recv prot = new Protocol_recv();
                 Array.Copy(buffer, i * 64, prot.payload, 0, 64);
-                if(prot.payload[0]== 0xFE&&prot.payload[1]== 0xEA)
+                if(prot.payload[0]== 0xFE&&prot.payload[1]== 0xEA&&byteToString(prot.payload).Contains("EMK850"))
                 {
                     InfoLogs("find vaild Device");
                     Thread.Sleep(500);

@@ -156,7 +156,7 @@ namespace WatchTestSystem.Utils.Interface.checkType.myCDCSerialInt
 
     [Serializable]//可串行
     [StructLayout(LayoutKind.Sequential, Pack = 1)] // C#结构体自动排列
-    class Sample
+    struct Sample
     {
         public UInt16 voltage;
         public UInt16 current;
@@ -179,7 +179,7 @@ namespace WatchTestSystem.Utils.Interface.checkType.myCDCSerialInt
     class PLData
     {
         public UInt32 sequence;
-        [MarshalAs(UnmanagedType.ByValArray, SizeConst = 56)]
+        [MarshalAs(UnmanagedType.ByValArray, SizeConst = 14)]
         public Sample[] samples = new Sample[14];
     };
     [Serializable]//可串行
