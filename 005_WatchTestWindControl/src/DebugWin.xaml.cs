@@ -24,7 +24,8 @@ namespace WatchTestWindControl
             this.DataContext = context;
             _context = context;
             m_recvTxt_dataGrid.ItemsSource = _context.LogUIList;
-
+            // However the window closes, the refresh loop below ends with it.
+            Closed += (sender, e) => thread_run = false;
 
             // Background thread so it does not keep the process alive after the windows close.
             Thread thread = new Thread(BackgroundTask);
@@ -123,8 +124,6 @@ namespace WatchTestWindControl
 
         private void Button_Click_4(object sender, RoutedEventArgs e)
         {
-            // Only this button stops the loop; closing the window another way leaves the thread
-            // running.
             thread_run = false;
             _context.stop_debug_package();
             this.Close();

@@ -34,14 +34,14 @@ namespace WatchTestWindControl
         // 显示消息窗口（工厂方法）
         public static bool? Show(string title, string msg)
         {
-            AddUserWin win = new AddUserWin();
+            ModifyUserWinNoPass win = new ModifyUserWinNoPass();
             win.Title = title;
            
             return win.ShowDialog();
         }
         public static bool? Show(string msg)
         {
-            AddUserWin win = new AddUserWin();         
+            ModifyUserWinNoPass win = new ModifyUserWinNoPass();         
             return win.ShowDialog();
         }
         // ========== 标题栏事件 ========== //

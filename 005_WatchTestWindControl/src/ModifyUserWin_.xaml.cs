@@ -32,13 +32,13 @@ namespace WatchTestWindControl
         //显示方法
         public static bool? Show(string title, string msg)
         {
-            AddUserWin win = new AddUserWin() { Title = title };
+            ModifyUserWin win = new ModifyUserWin() { Title = title };
             return win.ShowDialog();
         }
 
         public static bool? Show(string msg)
         {
-            AddUserWin win = new AddUserWin();
+            ModifyUserWin win = new ModifyUserWin();
             return win.ShowDialog();
         }
         #region Button点击事件的实现
