@@ -26,7 +26,7 @@ namespace WatchTestSystem.Views
     public partial class MainTestView : MvxWpfView
     {
         private TextBox name_textbox_1;
-        private int currentFoucus = 0;
+        private int currentFocus = 0;
 
         /// <summary>
         /// Each of the ten slots gets its own handler so that a finished ID moves focus to the next
@@ -261,48 +261,48 @@ namespace WatchTestSystem.Views
         }
 
         /// <summary>
-        /// Puts keyboard focus on the slot chosen by currentFoucus, which counts from 0 to 9. Any
+        /// Puts keyboard focus on the slot chosen by currentFocus, which counts from 0 to 9. Any
         /// value outside that range leaves focus where it is.
         /// </summary>
-        private void handleTextBoxHandle()
+        private void focusCurrentSlot()
         {
-            if (currentFoucus == 0)
+            if (currentFocus == 0)
             {
                 Keyboard.Focus(uint_0.NameTextItem);
             }
-            else if (currentFoucus == 1)
+            else if (currentFocus == 1)
             {
                 Keyboard.Focus(uint_1.NameTextItem);
             }
-            else if (currentFoucus == 2)
+            else if (currentFocus == 2)
             {
                 Keyboard.Focus(uint_2.NameTextItem);
             }
-            else if (currentFoucus == 3)
+            else if (currentFocus == 3)
             {
                 Keyboard.Focus(uint_3.NameTextItem);
             }
-            else if (currentFoucus == 4)
+            else if (currentFocus == 4)
             {
                 Keyboard.Focus(uint_4.NameTextItem);
             }
-            else if (currentFoucus == 5)
+            else if (currentFocus == 5)
             {
                 Keyboard.Focus(uint_5.NameTextItem);
             }
-            else if (currentFoucus == 6)
+            else if (currentFocus == 6)
             {
                 Keyboard.Focus(uint_6.NameTextItem);
             }
-            else if (currentFoucus == 7)
+            else if (currentFocus == 7)
             {
                 Keyboard.Focus(uint_7.NameTextItem);
             }
-            else if (currentFoucus == 8)
+            else if (currentFocus == 8)
             {
                 Keyboard.Focus(uint_8.NameTextItem);
             }
-            else if (currentFoucus == 9)
+            else if (currentFocus == 9)
             {
                 Keyboard.Focus(uint_9.NameTextItem);
             }
