@@ -30,7 +30,7 @@ namespace WatchTestSystem.CoreNet.ViewModels
         private bool willStartAllDev;
         bool FirstStart = false;
         private MutiCheckTestBoard currentOperDev;
-        private CurrentTestUint vaildTestUint;
+        private CurrentTestUint placeholderTestUint;
         private static bool delegateInvoke = false;
         public int page { get; set; }
         public string TotalCount { 
@@ -100,7 +100,6 @@ namespace WatchTestSystem.CoreNet.ViewModels
         {
             get
             {
-                var dd = allDevSelectState;
                 return SingletonBase<MutiCheckDataManager>.GetInstance().ALLButton_BorderColor;
             }
             set { }
@@ -109,7 +108,6 @@ namespace WatchTestSystem.CoreNet.ViewModels
         {
             get
             {
-                var dd = allDevSelectState;
                 return SingletonBase<MutiCheckDataManager>.GetInstance().ALLButton_background;
             }
             set { }
@@ -190,7 +188,7 @@ namespace WatchTestSystem.CoreNet.ViewModels
             dispatcherTimer.Start();
             // The placeholder unit built from slot 0's stored parameters is what the slot
             // properties return while no board is selected.
-            vaildTestUint = new CurrentTestUint(0, SingletonBase<MutiCheckParamManager2>.GetInstance().getTestUintParam(0));
+            placeholderTestUint = new CurrentTestUint(0, SingletonBase<MutiCheckParamManager2>.GetInstance().getTestUintParam(0));
             // The serial manager reports boards to the data manager; boards already plugged in are
             // found by a first check at start.
             SingletonBase<MutiCheckSerialManager>.GetInstance().setMonitorInterface(SingletonBase<MutiCheckDataManager>.GetInstance());
@@ -932,7 +930,7 @@ namespace WatchTestSystem.CoreNet.ViewModels
                 if (SingletonBase<MutiCheckDataManager>.GetInstance().CurrentTestBoard == null)
                 {
                     Console.WriteLine("请先插入设备,并选择一个设备");
-                    return vaildTestUint;
+                    return placeholderTestUint;
                 }
                 return SingletonBase<MutiCheckDataManager>.GetInstance().CurrentTestBoard.getUint(0, page);
             }
@@ -949,7 +947,7 @@ namespace WatchTestSystem.CoreNet.ViewModels
                 if (SingletonBase<MutiCheckDataManager>.GetInstance().CurrentTestBoard == null)
                 {
                     Console.WriteLine("请先插入设备,并选择一个设备");
-                    return vaildTestUint;
+                    return placeholderTestUint;
                 }
                 return SingletonBase<MutiCheckDataManager>.GetInstance().CurrentTestBoard.getUint(1, page);
             }
@@ -963,7 +961,7 @@ namespace WatchTestSystem.CoreNet.ViewModels
                 if (SingletonBase<MutiCheckDataManager>.GetInstance().CurrentTestBoard == null)
                 {
                     Console.WriteLine("请先插入设备,并选择一个设备");
-                    return vaildTestUint;
+                    return placeholderTestUint;
                 }
                 return SingletonBase<MutiCheckDataManager>.GetInstance().CurrentTestBoard.getUint(2, page);
             }
@@ -977,7 +975,7 @@ namespace WatchTestSystem.CoreNet.ViewModels
                 if (SingletonBase<MutiCheckDataManager>.GetInstance().CurrentTestBoard == null)
                 {
                     Console.WriteLine("请先插入设备,并选择一个设备");
-                    return vaildTestUint;
+                    return placeholderTestUint;
                 }
                 return SingletonBase<MutiCheckDataManager>.GetInstance().CurrentTestBoard.getUint(3, page);
             }
@@ -991,7 +989,7 @@ namespace WatchTestSystem.CoreNet.ViewModels
                 if (SingletonBase<MutiCheckDataManager>.GetInstance().CurrentTestBoard == null)
                 {
                     Console.WriteLine("请先插入设备,并选择一个设备");
-                    return vaildTestUint;
+                    return placeholderTestUint;
                 }
                 return SingletonBase<MutiCheckDataManager>.GetInstance().CurrentTestBoard.getUint(4, page);
             }
@@ -1005,7 +1003,7 @@ namespace WatchTestSystem.CoreNet.ViewModels
                 if (SingletonBase<MutiCheckDataManager>.GetInstance().CurrentTestBoard == null)
                 {
                     Console.WriteLine("请先插入设备,并选择一个设备");
-                    return vaildTestUint;
+                    return placeholderTestUint;
                 }
                 return SingletonBase<MutiCheckDataManager>.GetInstance().CurrentTestBoard.getUint(5, page);
             }
@@ -1019,7 +1017,7 @@ namespace WatchTestSystem.CoreNet.ViewModels
                 if (SingletonBase<MutiCheckDataManager>.GetInstance().CurrentTestBoard == null)
                 {
                     Console.WriteLine("请先插入设备,并选择一个设备");
-                    return vaildTestUint;
+                    return placeholderTestUint;
                 }
                 return SingletonBase<MutiCheckDataManager>.GetInstance().CurrentTestBoard.getUint(6, page);
             }
@@ -1033,7 +1031,7 @@ namespace WatchTestSystem.CoreNet.ViewModels
                 if (SingletonBase<MutiCheckDataManager>.GetInstance().CurrentTestBoard == null)
                 {
                     Console.WriteLine("请先插入设备,并选择一个设备");
-                    return vaildTestUint;
+                    return placeholderTestUint;
                 }
                 return SingletonBase<MutiCheckDataManager>.GetInstance().CurrentTestBoard.getUint(7, page);
             }
@@ -1047,7 +1045,7 @@ namespace WatchTestSystem.CoreNet.ViewModels
                 if (SingletonBase<MutiCheckDataManager>.GetInstance().CurrentTestBoard == null)
                 {
                     Console.WriteLine("请先插入设备,并选择一个设备");
-                    return vaildTestUint;
+                    return placeholderTestUint;
                 }
                 return SingletonBase<MutiCheckDataManager>.GetInstance().CurrentTestBoard.getUint(8, page);
             }
@@ -1062,7 +1060,7 @@ namespace WatchTestSystem.CoreNet.ViewModels
                 if (SingletonBase<MutiCheckDataManager>.GetInstance().CurrentTestBoard == null)
                 {
                     Console.WriteLine("请先插入设备,并选择一个设备");
-                    return vaildTestUint;
+                    return placeholderTestUint;
                 }
                 return SingletonBase<MutiCheckDataManager>.GetInstance().CurrentTestBoard.getUint(9, page);
             }
@@ -1076,7 +1074,7 @@ namespace WatchTestSystem.CoreNet.ViewModels
                 if (SingletonBase<MutiCheckDataManager>.GetInstance().CurrentTestBoard == null)
                 {
                     Console.WriteLine("请先插入设备,并选择一个设备");
-                    return vaildTestUint;
+                    return placeholderTestUint;
                 }
                 return SingletonBase<MutiCheckDataManager>.GetInstance().CurrentTestBoard.getUint(10, page);
             }
@@ -1090,7 +1088,7 @@ namespace WatchTestSystem.CoreNet.ViewModels
                 if (SingletonBase<MutiCheckDataManager>.GetInstance().CurrentTestBoard == null)
                 {
                     Console.WriteLine("请先插入设备,并选择一个设备");
-                    return vaildTestUint;
+                    return placeholderTestUint;
                 }
                 return SingletonBase<MutiCheckDataManager>.GetInstance().CurrentTestBoard.getUint(11, page);
             }
@@ -1104,7 +1102,7 @@ namespace WatchTestSystem.CoreNet.ViewModels
                 if (SingletonBase<MutiCheckDataManager>.GetInstance().CurrentTestBoard == null)
                 {
                     Console.WriteLine("请先插入设备,并选择一个设备");
-                    return vaildTestUint;
+                    return placeholderTestUint;
                 }
                 return SingletonBase<MutiCheckDataManager>.GetInstance().CurrentTestBoard.getUint(12, page);
             }
@@ -1118,7 +1116,7 @@ namespace WatchTestSystem.CoreNet.ViewModels
                 if (SingletonBase<MutiCheckDataManager>.GetInstance().CurrentTestBoard == null)
                 {
                     Console.WriteLine("请先插入设备,并选择一个设备");
-                    return vaildTestUint;
+                    return placeholderTestUint;
                 }
                 return SingletonBase<MutiCheckDataManager>.GetInstance().CurrentTestBoard.getUint(13, page);
             }
@@ -1132,7 +1130,7 @@ namespace WatchTestSystem.CoreNet.ViewModels
                 if (SingletonBase<MutiCheckDataManager>.GetInstance().CurrentTestBoard == null)
                 {
                     Console.WriteLine("请先插入设备,并选择一个设备");
-                    return vaildTestUint;
+                    return placeholderTestUint;
                 }
                 return SingletonBase<MutiCheckDataManager>.GetInstance().CurrentTestBoard.getUint(14, page);
             }
@@ -1146,35 +1144,35 @@ namespace WatchTestSystem.CoreNet.ViewModels
         public void UpdateUintAll(int uintID)
         {
 
-            if (uintID == (int)0)
+            if (uintID == 0)
                 RaisePropertyChanged(() => Uint0);
-            else if (uintID == (int)1)
+            else if (uintID == 1)
                 RaisePropertyChanged(() => Uint1);
-            else if (uintID == (int)2)
+            else if (uintID == 2)
                 RaisePropertyChanged(() => Uint2);
-            else if (uintID == (int)3)
+            else if (uintID == 3)
                 RaisePropertyChanged(() => Uint3);
-            else if (uintID == (int)4)
+            else if (uintID == 4)
                 RaisePropertyChanged(() => Uint4);
-            else if (uintID == (int)5)
+            else if (uintID == 5)
                 RaisePropertyChanged(() => Uint5);
-            else if (uintID == (int)6)
+            else if (uintID == 6)
                 RaisePropertyChanged(() => Uint6);
-            else if (uintID == (int)7)
+            else if (uintID == 7)
                 RaisePropertyChanged(() => Uint7);
-            else if (uintID == (int)8)
+            else if (uintID == 8)
                 RaisePropertyChanged(() => Uint8);
-            else if (uintID == (int)9)
+            else if (uintID == 9)
                 RaisePropertyChanged(() => Uint9);
-            else if (uintID == (int)10)
+            else if (uintID == 10)
                 RaisePropertyChanged(() => Uint10);
-            else if (uintID == (int)11)
+            else if (uintID == 11)
                 RaisePropertyChanged(() => Uint11);
-            else if (uintID == (int)12)
+            else if (uintID == 12)
                 RaisePropertyChanged(() => Uint12);
-            else if (uintID == (int)13)
+            else if (uintID == 13)
                 RaisePropertyChanged(() => Uint13);
-            else if (uintID == (int)14)
+            else if (uintID == 14)
                 RaisePropertyChanged(() => Uint14);
         }
 
