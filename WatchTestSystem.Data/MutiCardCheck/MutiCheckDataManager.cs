@@ -153,24 +153,20 @@ namespace WatchTestSystem.Data.MutiCardCheck
                 }
                 else
                 {
-                    int allTotalErrorCount = 0;
+                    int allTotalCount = 0;
                     int allTotalOkCount = 0;
                     foreach (var item in allUint)
                     {
-                        // This variable holds the summed total, not the error count. It is the
-                        // denominator of the yield.
-                        allTotalErrorCount += item._totalValue;
+                        allTotalCount += item._totalValue;
                         allTotalOkCount += item._totalOkValue;
                     }
-                    if (allTotalErrorCount == 0)
+                    if (allTotalCount == 0)
                     {
                         return string.Format("{0:P}", 0);
                     }
                     else
                     {
-                        double v1 = allTotalErrorCount;
-                        double v2 = allTotalOkCount / v1;
-                        return string.Format("{0:P}", v2);
+                        return string.Format("{0:P}", (double)allTotalOkCount / allTotalCount);
                     }
 
                 }
@@ -293,7 +289,7 @@ namespace WatchTestSystem.Data.MutiCardCheck
         /// <summary>
         /// 无效的测试板数据
         /// </summary>
-        private MutiCheckTestBoard VaildTestBoard { get; set; }
+        private MutiCheckTestBoard InvalidTestBoard { get; set; }
 
 
         public List<updateUint> allUintUpdate { get; set; }
@@ -565,9 +561,7 @@ namespace WatchTestSystem.Data.MutiCardCheck
                     }
                     else
                     {
-                        double v1 = CurrentTestBoard._totalValue;
-                        double v2 = CurrentTestBoard._totalOkValue / v1;
-                        return string.Format("{0:P}", v2);
+                        return string.Format("{0:P}", (double)CurrentTestBoard._totalOkValue / CurrentTestBoard._totalValue);
                     }
 
                 }
@@ -1038,11 +1032,11 @@ namespace WatchTestSystem.Data.MutiCardCheck
 
             allUint = new MvxObservableCollection<MutiCheckTestBoard>();
 
-            VaildTestBoard = new MutiCheckTestBoard(this, false);
+            InvalidTestBoard = new MutiCheckTestBoard(this, false);
             allUintUpdate = new List<updateUint>();
             // Pre-sizes the list to 15 null slots so that SetUpdateBoardDeteil can assign slots by
             // index.
-            for (int i = 0; i < 15; i++)
+            for (int i = 0; i < MutiCheckTestBoard.UINT_COUNT; i++)
             {
                 allUintUpdate.Add(null);
             }
