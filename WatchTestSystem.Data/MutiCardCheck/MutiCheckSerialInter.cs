@@ -54,26 +54,26 @@ namespace WatchTestSystem.Data.MutiCardCheck
         /// </summary>
         public byte[] sendDirectMsgWaitReturn(byte[] cmd, int count, int timeout, SerialBase.HandlePrivateHandle handle)
         {
-            var newCmd = new byte[64];
-            if (cmd.Length > 64)
+            var newCmd = new byte[MutiCheckBoardFrames.FRAME_SIZE];
+            if (cmd.Length > MutiCheckBoardFrames.FRAME_SIZE)
             {
                 return null;
             }
 
 
             Array.Copy(cmd, 0, newCmd, 0, count);
-            return SendDirectCmdWaitReturn(newCmd, 64, timeout, handle);
+            return SendDirectCmdWaitReturn(newCmd, MutiCheckBoardFrames.FRAME_SIZE, timeout, handle);
         }
 
         public bool sendDirectMsg(byte[] cmd, int count)
         {
-            var newCmd = new byte[64];
-            if (cmd.Length > 64)
+            var newCmd = new byte[MutiCheckBoardFrames.FRAME_SIZE];
+            if (cmd.Length > MutiCheckBoardFrames.FRAME_SIZE)
             {
                 return false;
             }
             Array.Copy(cmd, 0, newCmd, 0, count);
-            WriteBuffer(newCmd, 0, 64);
+            WriteBuffer(newCmd, 0, MutiCheckBoardFrames.FRAME_SIZE);
             return true;
         }
 

@@ -41,9 +41,9 @@ namespace WatchTestSystem.Data.myCDCSerialInterDir
         /// <returns></returns>
         public byte[] sendDirectMsgWaitReturn(byte[] cmd, int count,int timeout, SerialBase.HandlePrivateHandle handle)
         {
-            byte[] transferCmd = new byte[64];
+            byte[] transferCmd = new byte[myCDCSerialInt.Protocol_recv.PROTO_SIZE];
             Array.Copy(cmd, 0, transferCmd, 0, count);
-            return SendDirectCmdWaitReturn(transferCmd, 64, timeout, handle);
+            return SendDirectCmdWaitReturn(transferCmd, myCDCSerialInt.Protocol_recv.PROTO_SIZE, timeout, handle);
         }
 
         /// <summary>
@@ -54,9 +54,9 @@ namespace WatchTestSystem.Data.myCDCSerialInterDir
         /// <returns></returns>
         public bool sendDirectMsg(byte[] cmd, int count)
         {
-            byte[] transferCmd = new byte[64];
+            byte[] transferCmd = new byte[myCDCSerialInt.Protocol_recv.PROTO_SIZE];
             Array.Copy(cmd, 0, transferCmd, 0, count);
-            WriteBuffer(transferCmd, 0, 64);
+            WriteBuffer(transferCmd, 0, myCDCSerialInt.Protocol_recv.PROTO_SIZE);
 
             return true;
         }
@@ -87,7 +87,7 @@ namespace WatchTestSystem.Data.myCDCSerialInterDir
         {
             myCDCSerialInt.Protocol_recv inPortAssistant = new myCDCSerialInt.Protocol_recv()
             {
-                cmd = 16,
+                cmd = myCDCSerialInt.cmdDef.CMD_REQ_VERSION,
                 len = 0,
             };
 
