@@ -62,8 +62,8 @@ namespace WatchTestSystem.Data
             try
             {
              var filter = Builders<UserInfoItem>.Filter.Where(e=>e.UserName.Length>0);
-                var ress = this.GetCount<UserInfoItem>(typeof(UserInfoItem).Name, filter);
-                if (ress==0)
+                var userCount = this.GetCount<UserInfoItem>(typeof(UserInfoItem).Name, filter);
+                if (userCount==0)
                 {
                     string passWord = UtilsTools.getSHA1PasswordString("123456");
                     UserInfoItem userInfo = new UserInfoItem
@@ -215,7 +215,7 @@ namespace WatchTestSystem.Data
         /// <returns></returns>
         public IList<T> GetPagedDocumentsByFilter<T>(string documentname, FilterDefinition<T> filter, ProjectionDefinition<T> fields, SortDefinition<T> sort, int pageIndex, int pageSize)
         {
-            IList<T> document = new List<T>();
+            IList<T> document;
             if (pageIndex != 0 && pageSize != 0)
             {
                 document = watchTestDB.GetCollection<T>(documentname).Find(filter).Project<T>(fields).Sort(sort).Skip(pageSize * (pageIndex - 1)).Limit(pageSize).ToList(default);
@@ -229,15 +229,13 @@ namespace WatchTestSystem.Data
         }
         public IList<T> GetPagedDocumentsByFilter<T>(string documentname, FilterDefinition<T> filter, SortDefinition<T> sort, int pageIndex, int pageSize)
         {
-            IList<T> document = new List<T>();
-            document = watchTestDB.GetCollection<T>(documentname).Find(filter).Sort(sort).Skip(pageSize * pageIndex).Limit(pageSize).ToList(default);
+            IList<T> document = watchTestDB.GetCollection<T>(documentname).Find(filter).Sort(sort).Skip(pageSize * pageIndex).Limit(pageSize).ToList(default);
             return document;
         }
 
         public IList<T> GetAllDocumentsByFilter<T>(string documentname, FilterDefinition<T> filter, SortDefinition<T> sort, int pageIndex, int pageSize)
         {
-            IList<T> document = new List<T>();
-            document = watchTestDB.GetCollection<T>(documentname).Find(filter).ToList(default);
+            IList<T> document = watchTestDB.GetCollection<T>(documentname).Find(filter).ToList(default);
             return document;
         }
 
@@ -253,7 +251,7 @@ namespace WatchTestSystem.Data
         /// <returns></returns>
         public IList<T> GetPagedDocumentsByFilter<T>(string documentname, FilterDefinition<T> filter, int pageIndex, int pageSize)
         {
-            IList<T> document = new List<T>();
+            IList<T> document;
             if (pageIndex != 0 && pageSize != 0)
             {
                 document = watchTestDB.GetCollection<T>(documentname).Find(filter).Skip(pageSize * (pageIndex - 1)).Limit(pageSize).ToList(default);
@@ -277,7 +275,7 @@ namespace WatchTestSystem.Data
         /// <returns></returns>
         public IList<T> GetPagedDocumentsByFilter<T>(string documentname, SortDefinition<T> sort, int pageIndex, int pageSize)
         {
-            IList<T> document = new List<T>();
+            IList<T> document;
             FilterDefinition<T> filter = Builders<T>.Filter.Empty;
             if (pageIndex != 0 && pageSize != 0)
             {
@@ -303,7 +301,7 @@ namespace WatchTestSystem.Data
         /// <returns></returns>
         public IList<T> GetPagedDocumentsByFilter<T>(string documentname, int pageIndex, int pageSize)
         {
-            IList<T> document = new List<T>();
+            IList<T> document;
             FilterDefinition<T> filter = Builders<T>.Filter.Empty;
             if (pageIndex != 0 && pageSize != 0)
             {
@@ -378,16 +376,16 @@ namespace WatchTestSystem.Data
         /// <summary>
         /// Updates one.
         /// </summary>
-        public void UpdateReplaceOne<T>(string documentname, string id, T oldinfo)
+        public void UpdateReplaceOne<T>(string documentname, string id, T replacement)
         {
           var objid = ObjectId.Parse(id);
             var filter = Builders<T>.Filter.Eq("_id", objid);
-            watchTestDB.GetCollection<T>(documentname).ReplaceOne(filter, oldinfo, (ReplaceOptions)null, default);
+            watchTestDB.GetCollection<T>(documentname).ReplaceOne(filter, replacement, (ReplaceOptions)null, default);
         }
 
-        public void UpdateReplaceOne<T>(string documentname, FilterDefinition<T> filter, T oldinfo)
+        public void UpdateReplaceOne<T>(string documentname, FilterDefinition<T> filter, T replacement)
         {
-            watchTestDB.GetCollection<T>(documentname).ReplaceOne(filter, oldinfo, (ReplaceOptions)null, default);
+            watchTestDB.GetCollection<T>(documentname).ReplaceOne(filter, replacement, (ReplaceOptions)null, default);
         }
 
         public void Update<T>(string documentname, string id, string property, string value)
@@ -445,7 +443,7 @@ namespace WatchTestSystem.Data
         {
             try
             {
-                return this.GetColletion<T>(collName).AsQueryable();
+                return this.GetCollection<T>(collName).AsQueryable();
             }
             catch (Exception)
             {
@@ -455,7 +453,7 @@ namespace WatchTestSystem.Data
         #endregion
 
         #region  MongoDB collection state
-        private IMongoCollection<T> GetColletion<T>(string collName)
+        private IMongoCollection<T> GetCollection<T>(string collName)
         {
             var collection = watchTestDB.GetCollection<T>(collName);
             return collection;
