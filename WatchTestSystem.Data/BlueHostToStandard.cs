@@ -7,7 +7,7 @@ namespace WatchTestSystem.Data
     {
         private const string readRSSI = "AT+RSSI?";
         private const string RSSIDB = "RSSI(dB): ";
-        public byte[] ToStardProtocol(TestItem item, byte[] orignBuffer, byte[] cmd)
+        public byte[] ToStandardProtocol(TestItem item, byte[] orignBuffer, byte[] cmd)
         {
             if (item.getValueType() == TestItemValueType.DATA_FORMAT_SHORT && item.cmd.CompareTo(readRSSI) == 0 && item.valueCount == 1)
             {
@@ -29,12 +29,12 @@ namespace WatchTestSystem.Data
                     return null;
                 }
                 string rssiStr = orignSlip[indexStr];
-                int lastIndex = rssiStr.IndexOf(RSSIDB);
-                if (lastIndex > rssiStr.Length)
+                int rssiIndex = rssiStr.IndexOf(RSSIDB);
+                if (rssiIndex > rssiStr.Length)
                 {
                     return null;
                 }
-                rssiStr = rssiStr.Substring(lastIndex + RSSIDB.Length);
+                rssiStr = rssiStr.Substring(rssiIndex + RSSIDB.Length);
                 short rssi =  Convert.ToInt16(rssiStr);
                 int high = (rssi & 0xff00) >> 8;
                 int low =  rssi & 0xff;

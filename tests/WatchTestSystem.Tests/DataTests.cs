@@ -56,7 +56,7 @@ namespace WatchTestSystem.Tests
         {
             var item = JsonConvert.DeserializeObject<TestItem>("{\"name\":\"rssi\",\"compareType\":\"RANGE\",\"valueType\":\"int16\",\"InterfaceType\":\"BLUE\",\"itemName\":\"rssi\",\"valueCount\":1,\"cmd\":\"AT+RSSI?\"}");
             item.initTestItem();
-            byte[] frame = new BlueHostToStandard().ToStardProtocol(item, Encoding.ASCII.GetBytes("OK\r\nRSSI(dB): -60\r\n"), new byte[] { 0x31, 0x00, 0x00, 0x05 });
+            byte[] frame = new BlueHostToStandard().ToStandardProtocol(item, Encoding.ASCII.GetBytes("OK\r\nRSSI(dB): -60\r\n"), new byte[] { 0x31, 0x00, 0x00, 0x05 });
             Assert.Equal(new byte[] { 0x31, 0x00, 0x00, 0x05, 0xC4, 0xFF }, frame);
         }
 
