@@ -24,12 +24,12 @@ namespace WatchTestSystem.Utils.param.DataProcess
                 {
                     case TestItemValueType.STRING_TYPE:
                         {
-                            String temp = (String)current;
-                            String temp2 = (String)CompareValue;
-                            String temp3 = (String)CompareValue2;
+                            String value = (String)current;
+                            String limit = (String)CompareValue;
+                            String limit2 = (String)CompareValue2;
                             // The comparison is culture-sensitive. A null measured value throws,
                             // while a null limit always differs and so fails.
-                            if ((temp.CompareTo(temp2) != 0))
+                            if ((value.CompareTo(limit) != 0))
                             {
                                 return true;
                             }
@@ -37,10 +37,10 @@ namespace WatchTestSystem.Utils.param.DataProcess
                         }
                     case TestItemValueType.MACADDR_TYPE:
                         {
-                            String temp = (String)current;
-                            String temp2 = (String)CompareValue;
-                            String temp3 = (String)CompareValue2;
-                            if ((temp.CompareTo(temp2) != 0))
+                            String value = (String)current;
+                            String limit = (String)CompareValue;
+                            String limit2 = (String)CompareValue2;
+                            if ((value.CompareTo(limit) != 0))
                             {
                                 return true;
                             }
@@ -48,12 +48,12 @@ namespace WatchTestSystem.Utils.param.DataProcess
                         }
                     case TestItemValueType.UINT_TYPE:
                         {
-                            int temp = (int)current;
-                            long temp2 = (long)CompareValue;
+                            int value = (int)current;
+                            long limit = (long)CompareValue;
                             // The second limit is unused, but it must be a boxed long because
                             // unboxing null throws.
-                            long temp3 = (long)CompareValue2;
-                            if ((temp != temp2))
+                            long limit2 = (long)CompareValue2;
+                            if ((value != limit))
                             {
                                 return true;
                             }
@@ -61,12 +61,12 @@ namespace WatchTestSystem.Utils.param.DataProcess
                         }
                     case TestItemValueType.DOUBLE_TYPE:
                         {
-                            double temp = (double)current;
-                            long temp2 = (long)CompareValue;
-                            long temp3 = (long)CompareValue2;
+                            double value = (double)current;
+                            long limit = (long)CompareValue;
+                            long limit2 = (long)CompareValue2;
                             // An integral limit compared with a double needs an exact match. For
                             // example, 2.9999 against a limit of 3 fails.
-                            if ((temp != temp2))
+                            if ((value != limit))
                             {
                                 return true;
                             }
@@ -74,10 +74,10 @@ namespace WatchTestSystem.Utils.param.DataProcess
                         }
                     case TestItemValueType.CHAR:
                         {
-                            byte temp = (byte)current;
-                            long temp2 = (long)CompareValue;
-                            long temp3 = (long)CompareValue2;
-                            if ((temp != temp2))
+                            byte value = (byte)current;
+                            long limit = (long)CompareValue;
+                            long limit2 = (long)CompareValue2;
+                            if ((value != limit))
                             {
                                 return true;
                             }
@@ -85,11 +85,11 @@ namespace WatchTestSystem.Utils.param.DataProcess
                         }
                     case TestItemValueType.BOOL:
                         {
-                            bool temp = (bool)current;
+                            bool value = (bool)current;
                             // A nonzero limit means true and a zero limit means false.
-                            bool temp2 = ((long)CompareValue != 0);
-                            long temp3 = (long)CompareValue2;
-                            if ((temp != temp2))
+                            bool limit = ((long)CompareValue != 0);
+                            long limit2 = (long)CompareValue2;
+                            if ((value != limit))
                             {
                                 return true;
                             }
@@ -97,10 +97,10 @@ namespace WatchTestSystem.Utils.param.DataProcess
                         }
                     case TestItemValueType.int16:
                         {
-                            Int16 temp = (Int16)current;
-                            long temp2 = (long)CompareValue;
-                            long temp3 = (long)CompareValue2;
-                            if ((temp != temp2))
+                            Int16 value = (Int16)current;
+                            long limit = (long)CompareValue;
+                            long limit2 = (long)CompareValue2;
+                            if ((value != limit))
                             {
                                 return true;
                             }
@@ -108,10 +108,10 @@ namespace WatchTestSystem.Utils.param.DataProcess
                         }
                     case TestItemValueType.uint16:
                         {
-                            UInt16 temp = (UInt16)current;
-                            long temp2 = (long)CompareValue;
-                            long temp3 = (long)CompareValue2;
-                            if ((temp != temp2))
+                            UInt16 value = (UInt16)current;
+                            long limit = (long)CompareValue;
+                            long limit2 = (long)CompareValue2;
+                            if ((value != limit))
                             {
                                 return true;
                             }
@@ -119,12 +119,12 @@ namespace WatchTestSystem.Utils.param.DataProcess
                         }
                     case TestItemValueType.TP_VALUE_TYPE:
                         {
-                            UInt16 temp = (UInt16)current;
+                            UInt16 value = (UInt16)current;
                             // Here the limit is unboxed as double, unlike the long limits in most
                             // other cases. The caller must box it to match.
-                            double temp2 = (double)CompareValue;
-                            double temp3 = (double)CompareValue2;
-                            if ((temp != temp2))
+                            double limit = (double)CompareValue;
+                            double limit2 = (double)CompareValue2;
+                            if ((value != limit))
                             {
                                 return true;
                             }
@@ -133,10 +133,10 @@ namespace WatchTestSystem.Utils.param.DataProcess
                     case TestItemValueType.POWER:
                         {
                             // The measured power is expected as a boxed long in this rule.
-                            long temp = (long)current;
-                            long temp2 = (long)CompareValue;
-                            long temp3 = (long)CompareValue2;
-                            if ((temp != temp2))
+                            long value = (long)current;
+                            long limit = (long)CompareValue;
+                            long limit2 = (long)CompareValue2;
+                            if ((value != limit))
                             {
                                 return true;
                             }
@@ -144,12 +144,12 @@ namespace WatchTestSystem.Utils.param.DataProcess
                         }
                     case TestItemValueType.GRAY_VALUE:
                         {
-                            long temp = (long)current;
+                            long value = (long)current;
                             // GRAY_VALUE and LIGHTLEAK_VALUE take double limits with a long
                             // measured value. A limit of 7.5 can never be matched.
-                            double temp2 = (double)CompareValue;
-                            double temp3 = (double)CompareValue2;
-                            if ((temp != temp2))
+                            double limit = (double)CompareValue;
+                            double limit2 = (double)CompareValue2;
+                            if ((value != limit))
                             {
                                 return true;
                             }
@@ -157,10 +157,10 @@ namespace WatchTestSystem.Utils.param.DataProcess
                         }
                     case TestItemValueType.LIGHTLEAK_VALUE:
                         {
-                            long temp = (long)current;
-                            double temp2 = (double)CompareValue;
-                            double temp3 = (double)CompareValue2;
-                            if ((temp != temp2))
+                            long value = (long)current;
+                            double limit = (double)CompareValue;
+                            double limit2 = (double)CompareValue2;
+                            if ((value != limit))
                             {
                                 return true;
                             }
@@ -168,10 +168,10 @@ namespace WatchTestSystem.Utils.param.DataProcess
                         }
                     case TestItemValueType.INT64_VALUE:
                         {
-                            long temp = (long)current;
-                            long temp2 = (long)CompareValue;
-                            long temp3 = (long)CompareValue2;
-                            if ((temp != temp2))
+                            long value = (long)current;
+                            long limit = (long)CompareValue;
+                            long limit2 = (long)CompareValue2;
+                            if ((value != limit))
                             {
                                 return true;
                             }

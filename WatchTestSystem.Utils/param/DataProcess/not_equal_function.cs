@@ -29,14 +29,14 @@ namespace WatchTestSystem.Utils.param.DataProcess
                             // A null measured string throws on CompareTo and becomes
                             // COMPARE_ERROR. A null limit compares as smaller, so it never counts
                             // as equal.
-                            String temp = (String)current;
-                            String temp2 = (String)CompareValue;
+                            String value = (String)current;
+                            String limit = (String)CompareValue;
                             // CompareValue2 is unused by this rule but must still be a string or
                             // null.
-                            String temp3 = (String)CompareValue2;
+                            String limit2 = (String)CompareValue2;
                             // String.CompareTo is culture-sensitive, not ordinal, so equality
                             // follows the current culture's rules.
-                            if ((temp.CompareTo(temp2) == 0))
+                            if ((value.CompareTo(limit) == 0))
                             {
                                 return true;
                             }
@@ -44,10 +44,10 @@ namespace WatchTestSystem.Utils.param.DataProcess
                         }
                     case TestItemValueType.MACADDR_TYPE:
                         {
-                            String temp = (String)current;
-                            String temp2 = (String)CompareValue;
-                            String temp3 = (String)CompareValue2;
-                            if ((temp.CompareTo(temp2) == 0))
+                            String value = (String)current;
+                            String limit = (String)CompareValue;
+                            String limit2 = (String)CompareValue2;
+                            if ((value.CompareTo(limit) == 0))
                             {
                                 return true;
                             }
@@ -57,10 +57,10 @@ namespace WatchTestSystem.Utils.param.DataProcess
                         {
                             // Even though the second limit is unused, it must be a boxed long.
                             // Unboxing null throws, which turns into COMPARE_ERROR.
-                            int temp = (int)current;
-                            long temp2 = (long)CompareValue;
-                            long temp3 = (long)CompareValue2;
-                            if ((temp == temp2))
+                            int value = (int)current;
+                            long limit = (long)CompareValue;
+                            long limit2 = (long)CompareValue2;
+                            if ((value == limit))
                             {
                                 return true;
                             }
@@ -68,12 +68,12 @@ namespace WatchTestSystem.Utils.param.DataProcess
                         }
                     case TestItemValueType.DOUBLE_TYPE:
                         {
-                            double temp = (double)current;
-                            long temp2 = (long)CompareValue;
-                            long temp3 = (long)CompareValue2;
+                            double value = (double)current;
+                            long limit = (long)CompareValue;
+                            long limit2 = (long)CompareValue2;
                             // The double is compared against the whole-number limit. For example,
                             // 3.0 equals a limit of 3, but 3.2 does not.
-                            if ((temp == temp2))
+                            if ((value == limit))
                             {
                                 return true;
                             }
@@ -81,10 +81,10 @@ namespace WatchTestSystem.Utils.param.DataProcess
                         }
                     case TestItemValueType.CHAR:
                         {
-                            byte temp = (byte)current;
-                            long temp2 = (long)CompareValue;
-                            long temp3 = (long)CompareValue2;
-                            if ((temp == temp2))
+                            byte value = (byte)current;
+                            long limit = (long)CompareValue;
+                            long limit2 = (long)CompareValue2;
+                            if ((value == limit))
                             {
                                 return true;
                             }
@@ -92,12 +92,12 @@ namespace WatchTestSystem.Utils.param.DataProcess
                         }
                     case TestItemValueType.BOOL:
                         {
-                            bool temp = (bool)current;
+                            bool value = (bool)current;
                             // Any nonzero limit means true. For example, a limit of 5 matches a
                             // measured true.
-                            bool temp2 = ((long)CompareValue != 0);
-                            long temp3 = (long)CompareValue2;
-                            if ((temp == temp2))
+                            bool limit = ((long)CompareValue != 0);
+                            long limit2 = (long)CompareValue2;
+                            if ((value == limit))
                             {
                                 return true;
                             }
@@ -105,10 +105,10 @@ namespace WatchTestSystem.Utils.param.DataProcess
                         }
                     case TestItemValueType.uint16:
                         {
-                            UInt16 temp = (UInt16)current;
-                            long temp2 = (long)CompareValue;
-                            long temp3 = (long)CompareValue2;
-                            if ((temp == temp2))
+                            UInt16 value = (UInt16)current;
+                            long limit = (long)CompareValue;
+                            long limit2 = (long)CompareValue2;
+                            if ((value == limit))
                             {
                                 return true;
                             }
@@ -116,10 +116,10 @@ namespace WatchTestSystem.Utils.param.DataProcess
                         }
                     case TestItemValueType.int16:
                         {
-                            Int16 temp = (Int16)current;
-                            long temp2 = (long)CompareValue;
-                            long temp3 = (long)CompareValue2;
-                            if ((temp == temp2))
+                            Int16 value = (Int16)current;
+                            long limit = (long)CompareValue;
+                            long limit2 = (long)CompareValue2;
+                            if ((value == limit))
                             {
                                 return true;
                             }
@@ -127,10 +127,10 @@ namespace WatchTestSystem.Utils.param.DataProcess
                         }
                     case TestItemValueType.TP_VALUE_TYPE:
                         {
-                            UInt16 temp = (UInt16)current;
-                            long temp2 = (long)CompareValue;
-                            long temp3 = (long)CompareValue2;
-                            if ((temp == temp2))
+                            UInt16 value = (UInt16)current;
+                            long limit = (long)CompareValue;
+                            long limit2 = (long)CompareValue2;
+                            if ((value == limit))
                             {
                                 return true;
                             }
@@ -140,10 +140,10 @@ namespace WatchTestSystem.Utils.param.DataProcess
                         {
                             // The measured power is expected as a boxed float here, while the
                             // other rules unbox POWER as long.
-                            float temp = (float)current;
-                            long temp2 = (long)CompareValue;
-                            long temp3 = (long)CompareValue2;
-                            if ((temp == temp2))
+                            float value = (float)current;
+                            long limit = (long)CompareValue;
+                            long limit2 = (long)CompareValue2;
+                            if ((value == limit))
                             {
                                 return true;
                             }
@@ -151,10 +151,10 @@ namespace WatchTestSystem.Utils.param.DataProcess
                         }
                     case TestItemValueType.GRAY_VALUE:
                         {
-                            long temp = (long)current;
-                            long temp2 = (long)CompareValue;
-                            long temp3 = (long)CompareValue2;
-                            if ((temp == temp2))
+                            long value = (long)current;
+                            long limit = (long)CompareValue;
+                            long limit2 = (long)CompareValue2;
+                            if ((value == limit))
                             {
                                 return true;
                             }
@@ -162,10 +162,10 @@ namespace WatchTestSystem.Utils.param.DataProcess
                         }
                     case TestItemValueType.LIGHTLEAK_VALUE:
                         {
-                            long temp = (long)current;
-                            long temp2 = (long)CompareValue;
-                            long temp3 = (long)CompareValue2;
-                            if ((temp == temp2))
+                            long value = (long)current;
+                            long limit = (long)CompareValue;
+                            long limit2 = (long)CompareValue2;
+                            if ((value == limit))
                             {
                                 return true;
                             }
@@ -173,10 +173,10 @@ namespace WatchTestSystem.Utils.param.DataProcess
                         }
                     case TestItemValueType.INT64_VALUE:
                         {
-                            long temp = (long)current;
-                            long temp2 = (long)CompareValue;
-                            long temp3 = (long)CompareValue2;
-                            if ((temp == temp2))
+                            long value = (long)current;
+                            long limit = (long)CompareValue;
+                            long limit2 = (long)CompareValue2;
+                            if ((value == limit))
                             {
                                 return true;
                             }

@@ -25,12 +25,12 @@ namespace WatchTestSystem.Utils.param.DataProcess
                 {
                     case TestItemValueType.STRING_TYPE:
                         {
-                            String temp = (String)current;
-                            String temp2 = (String)CompareValue;
-                            String temp3 = (String)CompareValue2;
+                            String value = (String)current;
+                            String lower = (String)CompareValue;
+                            String upper = (String)CompareValue2;
                             // The string range uses culture-sensitive ordering. A value equal to
                             // either bound fails.
-                            if (!(temp.CompareTo(temp2) > 0 && temp.CompareTo(temp3) < 0))
+                            if (!(value.CompareTo(lower) > 0 && value.CompareTo(upper) < 0))
                             {
                                 return true;
                             }
@@ -38,10 +38,10 @@ namespace WatchTestSystem.Utils.param.DataProcess
                         }
                     case TestItemValueType.MACADDR_TYPE:
                         {
-                            String temp = (String)current;
-                            String temp2 = (String)CompareValue;
-                            String temp3 = (String)CompareValue2;
-                            if (!(temp.CompareTo(temp2) > 0 && temp.CompareTo(temp3) < 0))
+                            String value = (String)current;
+                            String lower = (String)CompareValue;
+                            String upper = (String)CompareValue2;
+                            if (!(value.CompareTo(lower) > 0 && value.CompareTo(upper) < 0))
                             {
                                 return true;
                             }
@@ -49,12 +49,12 @@ namespace WatchTestSystem.Utils.param.DataProcess
                         }
                     case TestItemValueType.UINT_TYPE:
                         {
-                            int temp = (int)current;
-                            long temp2 = (long)CompareValue;
-                            long temp3 = (long)CompareValue2;
+                            int value = (int)current;
+                            long lower = (long)CompareValue;
+                            long upper = (long)CompareValue2;
                             // The int is widened to long before the comparison, so no overflow can
                             // occur.
-                            if (!(temp > temp2 && temp < temp3))
+                            if (!(value > lower && value < upper))
                             {
                                 return true;
                             }
@@ -62,12 +62,12 @@ namespace WatchTestSystem.Utils.param.DataProcess
                         }
                     case TestItemValueType.DOUBLE_TYPE:
                         {
-                            double temp = (double)current;
-                            long temp2 = (long)CompareValue;
-                            long temp3 = (long)CompareValue2;
+                            double value = (double)current;
+                            long lower = (long)CompareValue;
+                            long upper = (long)CompareValue2;
                             // With whole-number bounds 0 and 1, only doubles strictly between them
                             // pass. For example, 0.5 passes.
-                            if (!(temp > temp2 && temp < temp3))
+                            if (!(value > lower && value < upper))
                             {
                                 return true;
                             }
@@ -75,10 +75,10 @@ namespace WatchTestSystem.Utils.param.DataProcess
                         }
                     case TestItemValueType.CHAR:
                         {
-                            byte temp = (byte)current;
-                            long temp2 = (long)CompareValue;
-                            long temp3 = (long)CompareValue2;
-                            if (!(temp > temp2 && temp < temp3))
+                            byte value = (byte)current;
+                            long lower = (long)CompareValue;
+                            long upper = (long)CompareValue2;
+                            if (!(value > lower && value < upper))
                             {
                                 return true;
                             }
@@ -86,10 +86,10 @@ namespace WatchTestSystem.Utils.param.DataProcess
                         }
                     case TestItemValueType.int16:
                         {
-                            Int16 temp = (Int16)current;
-                            long temp2 = (long)CompareValue;
-                            long temp3 = (long)CompareValue2;
-                            if (!(temp > temp2 && temp < temp3))
+                            Int16 value = (Int16)current;
+                            long lower = (long)CompareValue;
+                            long upper = (long)CompareValue2;
+                            if (!(value > lower && value < upper))
                             {
                                 return true;
                             }
@@ -97,10 +97,10 @@ namespace WatchTestSystem.Utils.param.DataProcess
                         }
                     case TestItemValueType.uint16:
                         {
-                            UInt16 temp = (UInt16)current;
-                            long temp2 = (long)CompareValue;
-                            long temp3 = (long)CompareValue2;
-                            if (!(temp > temp2 && temp < temp3))
+                            UInt16 value = (UInt16)current;
+                            long lower = (long)CompareValue;
+                            long upper = (long)CompareValue2;
+                            if (!(value > lower && value < upper))
                             {
                                 return true;
                             }
@@ -108,12 +108,12 @@ namespace WatchTestSystem.Utils.param.DataProcess
                         }
                     case TestItemValueType.TP_VALUE_TYPE:
                         {
-                            UInt16 temp = (UInt16)current;
+                            UInt16 value = (UInt16)current;
                             // The bounds here are boxed doubles, unlike the long bounds in the
                             // integer cases.
-                            double temp2 = (double)CompareValue;
-                            double temp3 = (double)CompareValue2;
-                            if (!(temp > temp2 && temp < temp3))
+                            double lower = (double)CompareValue;
+                            double upper = (double)CompareValue2;
+                            if (!(value > lower && value < upper))
                             {
                                 return true;
                             }
@@ -122,10 +122,10 @@ namespace WatchTestSystem.Utils.param.DataProcess
                     case TestItemValueType.POWER:
                         {
                             // The measured power is expected as a boxed long in this rule.
-                            long temp = (long)current;
-                            long temp2 = (long)CompareValue;
-                            long temp3 = (long)CompareValue2;
-                            if (!(temp > temp2 && temp < temp3))
+                            long value = (long)current;
+                            long lower = (long)CompareValue;
+                            long upper = (long)CompareValue2;
+                            if (!(value > lower && value < upper))
                             {
                                 return true;
                             }
@@ -133,12 +133,12 @@ namespace WatchTestSystem.Utils.param.DataProcess
                         }
                     case TestItemValueType.GRAY_VALUE:
                         {
-                            long temp = (long)current;
+                            long value = (long)current;
                             // The bounds can be fractional. For example, with limits 9.5 and 10.5,
                             // a measured 10 passes.
-                            double temp2 = (double)CompareValue;
-                            double temp3 = (double)CompareValue2;
-                            if (!(temp > temp2 && temp < temp3))
+                            double lower = (double)CompareValue;
+                            double upper = (double)CompareValue2;
+                            if (!(value > lower && value < upper))
                             {
                                 return true;
                             }
@@ -146,10 +146,10 @@ namespace WatchTestSystem.Utils.param.DataProcess
                         }
                     case TestItemValueType.LIGHTLEAK_VALUE:
                         {
-                            long temp = (long)current;
-                            double temp2 = (double)CompareValue;
-                            double temp3 = (double)CompareValue2;
-                            if (!(temp > temp2 && temp < temp3))
+                            long value = (long)current;
+                            double lower = (double)CompareValue;
+                            double upper = (double)CompareValue2;
+                            if (!(value > lower && value < upper))
                             {
                                 return true;
                             }
@@ -157,10 +157,10 @@ namespace WatchTestSystem.Utils.param.DataProcess
                         }
                     case TestItemValueType.INT64_VALUE:
                         {
-                            long temp = (long)current;
-                            long temp2 = (long)CompareValue;
-                            long temp3 = (long)CompareValue2;
-                            if (!(temp > temp2 && temp < temp3))
+                            long value = (long)current;
+                            long lower = (long)CompareValue;
+                            long upper = (long)CompareValue2;
+                            if (!(value > lower && value < upper))
                             {
                                 return true;
                             }

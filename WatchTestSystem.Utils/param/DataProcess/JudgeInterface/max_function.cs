@@ -24,12 +24,12 @@ namespace WatchTestSystem.Utils.param.DataProcess.JudgeInterface
                 {
                     case TestItemValueType.STRING_TYPE:
                         {
-                            String temp = (String)current;
-                            String temp2 = (String)CompareValue;
-                            String temp3 = (String)CompareValue2;
+                            String value = (String)current;
+                            String limit = (String)CompareValue;
+                            String limit2 = (String)CompareValue2;
                             // Strings are ordered by culture-sensitive comparison. A null measured
                             // value throws and becomes COMPARE_ERROR.
-                            if (!(temp.CompareTo(temp2) > 0))
+                            if (!(value.CompareTo(limit) > 0))
                             {
                                 return true;
                             }
@@ -37,10 +37,10 @@ namespace WatchTestSystem.Utils.param.DataProcess.JudgeInterface
                         }
                     case TestItemValueType.MACADDR_TYPE:
                         {
-                            String temp = (String)current;
-                            String temp2 = (String)CompareValue;
-                            String temp3 = (String)CompareValue2;
-                            if (!(temp.CompareTo(temp2) > 0))
+                            String value = (String)current;
+                            String limit = (String)CompareValue;
+                            String limit2 = (String)CompareValue2;
+                            if (!(value.CompareTo(limit) > 0))
                             {
                                 return true;
                             }
@@ -48,10 +48,10 @@ namespace WatchTestSystem.Utils.param.DataProcess.JudgeInterface
                         }
                     case TestItemValueType.UINT_TYPE:
                         {
-                            int temp = (int)current;
-                            long temp2 = (long)CompareValue;
-                            long temp3 = (long)CompareValue2;
-                            if (!(temp > temp2))
+                            int value = (int)current;
+                            long limit = (long)CompareValue;
+                            long limit2 = (long)CompareValue2;
+                            if (!(value > limit))
                             {
                                 return true;
                             }
@@ -59,12 +59,12 @@ namespace WatchTestSystem.Utils.param.DataProcess.JudgeInterface
                         }
                     case TestItemValueType.DOUBLE_TYPE:
                         {
-                            double temp = (double)current;
-                            long temp2 = (long)CompareValue;
-                            long temp3 = (long)CompareValue2;
+                            double value = (double)current;
+                            long limit = (long)CompareValue;
+                            long limit2 = (long)CompareValue2;
                             // A double is compared with an integral limit. For example, 5.0001
                             // passes a limit of 5.
-                            if (!(temp > temp2))
+                            if (!(value > limit))
                             {
                                 return true;
                             }
@@ -72,10 +72,10 @@ namespace WatchTestSystem.Utils.param.DataProcess.JudgeInterface
                         }
                     case TestItemValueType.CHAR:
                         {
-                            byte temp = (byte)current;
-                            long temp2 = (long)CompareValue;
-                            long temp3 = (long)CompareValue2;
-                            if (!(temp > temp2))
+                            byte value = (byte)current;
+                            long limit = (long)CompareValue;
+                            long limit2 = (long)CompareValue2;
+                            if (!(value > limit))
                             {
                                 return true;
                             }
@@ -83,10 +83,10 @@ namespace WatchTestSystem.Utils.param.DataProcess.JudgeInterface
                         }
                     case TestItemValueType.int16:
                         {
-                            Int16 temp = (Int16)current;
-                            long temp2 = (long)CompareValue;
-                            long temp3 = (long)CompareValue2;
-                            if (!(temp > temp2))
+                            Int16 value = (Int16)current;
+                            long limit = (long)CompareValue;
+                            long limit2 = (long)CompareValue2;
+                            if (!(value > limit))
                             {
                                 return true;
                             }
@@ -94,10 +94,10 @@ namespace WatchTestSystem.Utils.param.DataProcess.JudgeInterface
                         }
                     case TestItemValueType.uint16:
                         {
-                            UInt16 temp = (UInt16)current;
-                            long temp2 = (long)CompareValue;
-                            long temp3 = (long)CompareValue2;
-                            if (!(temp > temp2))
+                            UInt16 value = (UInt16)current;
+                            long limit = (long)CompareValue;
+                            long limit2 = (long)CompareValue2;
+                            if (!(value > limit))
                             {
                                 return true;
                             }
@@ -105,11 +105,11 @@ namespace WatchTestSystem.Utils.param.DataProcess.JudgeInterface
                         }
                     case TestItemValueType.TP_VALUE_TYPE:
                         {
-                            UInt16 temp = (UInt16)current;
-                            double temp2 = (double)CompareValue;
-                            double temp3 = (double)CompareValue2;
+                            UInt16 value = (UInt16)current;
+                            double limit = (double)CompareValue;
+                            double limit2 = (double)CompareValue2;
                             // Here the limit is a boxed double.
-                            if (!(temp > temp2))
+                            if (!(value > limit))
                             {
                                 return true;
                             }
@@ -118,10 +118,10 @@ namespace WatchTestSystem.Utils.param.DataProcess.JudgeInterface
                     case TestItemValueType.POWER:
                         {
                             // The measured power is expected as a boxed long in this rule.
-                            long temp = (long)current;
-                            long temp2 = (long)CompareValue;
-                            long temp3 = (long)CompareValue2;
-                            if (!(temp > temp2))
+                            long value = (long)current;
+                            long limit = (long)CompareValue;
+                            long limit2 = (long)CompareValue2;
+                            if (!(value > limit))
                             {
                                 return true;
                             }
@@ -129,10 +129,10 @@ namespace WatchTestSystem.Utils.param.DataProcess.JudgeInterface
                         }
                     case TestItemValueType.GRAY_VALUE:
                         {
-                            long temp = (long)current;
-                            double temp2 = (double)CompareValue;
-                            double temp3 = (double)CompareValue2;
-                            if (!(temp > temp2))
+                            long value = (long)current;
+                            double limit = (double)CompareValue;
+                            double limit2 = (double)CompareValue2;
+                            if (!(value > limit))
                             {
                                 return true;
                             }
@@ -140,10 +140,10 @@ namespace WatchTestSystem.Utils.param.DataProcess.JudgeInterface
                         }
                     case TestItemValueType.LIGHTLEAK_VALUE:
                         {
-                            long temp = (long)current;
-                            double temp2 = (double)CompareValue;
-                            double temp3 = (double)CompareValue2;
-                            if (!(temp > temp2))
+                            long value = (long)current;
+                            double limit = (double)CompareValue;
+                            double limit2 = (double)CompareValue2;
+                            if (!(value > limit))
                             {
                                 return true;
                             }
@@ -151,10 +151,10 @@ namespace WatchTestSystem.Utils.param.DataProcess.JudgeInterface
                         }
                     case TestItemValueType.INT64_VALUE:
                         {
-                            long temp = (long)current;
-                            long temp2 = (long)CompareValue;
-                            long temp3 = (long)CompareValue2;
-                            if (!(temp > temp2))
+                            long value = (long)current;
+                            long limit = (long)CompareValue;
+                            long limit2 = (long)CompareValue2;
+                            if (!(value > limit))
                             {
                                 return true;
                             }
