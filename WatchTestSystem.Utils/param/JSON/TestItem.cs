@@ -66,7 +66,7 @@ namespace WatchTestSystem.Utils.param.JSON
         private String getValueTypeName()
         {
 
-            switch (_yalueType)
+            switch (_valueType)
             {
                 case TestItemValueType.NONE_TYPE:
                     return "无类型";
@@ -623,7 +623,7 @@ namespace WatchTestSystem.Utils.param.JSON
         /// <summary>
         /// 测试参数逻辑运算类型
         /// </summary>
-        TestItemValueType _yalueType { get; set; }
+        TestItemValueType _valueType { get; set; }
 
         /// <summary>
         /// 测试参数比较类型
@@ -1405,7 +1405,7 @@ namespace WatchTestSystem.Utils.param.JSON
         /// <returns></returns>
         public TestItemValueType getValueType()
         {
-            return _yalueType;
+            return _valueType;
         }
 
         /// <summary>
@@ -1425,81 +1425,81 @@ namespace WatchTestSystem.Utils.param.JSON
         {
             if (valueType.CompareTo("string") == 0)
             {
-                _yalueType = TestItemValueType.STRING_TYPE;
+                _valueType = TestItemValueType.STRING_TYPE;
             }
             else if (valueType.CompareTo("MacAddr") == 0)
             {
-                _yalueType = TestItemValueType.MACADDR_TYPE;
+                _valueType = TestItemValueType.MACADDR_TYPE;
 
             }
             else if (valueType.CompareTo("Uint") == 0)
             {
-                _yalueType = TestItemValueType.UINT_TYPE;
+                _valueType = TestItemValueType.UINT_TYPE;
 
             }
             else if (valueType.CompareTo("Double") == 0)
             {
-                _yalueType = TestItemValueType.DOUBLE_TYPE;
+                _valueType = TestItemValueType.DOUBLE_TYPE;
 
             }
             else if (valueType.CompareTo("FIRMWARE_A_B") == 0)
             {
-                _yalueType = TestItemValueType.FIRMWARE_A_B;
+                _valueType = TestItemValueType.FIRMWARE_A_B;
 
             }
             else if (valueType.CompareTo("CHAR") == 0)
             {
-                _yalueType = TestItemValueType.CHAR;
+                _valueType = TestItemValueType.CHAR;
 
             }
             else if (valueType.CompareTo("BOOL") == 0)
             {
-                _yalueType = TestItemValueType.BOOL;
+                _valueType = TestItemValueType.BOOL;
 
             }
             else if (valueType.CompareTo("BOOL2") == 0)
             {
-                _yalueType = TestItemValueType.BOOL2;
+                _valueType = TestItemValueType.BOOL2;
 
             }
             else if (valueType.CompareTo("int16") == 0)
             {
-                _yalueType = TestItemValueType.int16;
+                _valueType = TestItemValueType.int16;
 
             }
             else if (valueType.CompareTo("uint16") == 0)
             {
-                _yalueType = TestItemValueType.uint16;
+                _valueType = TestItemValueType.uint16;
 
             }
             else if (valueType.CompareTo("TP_VALUE") == 0)
             {
-                _yalueType = TestItemValueType.TP_VALUE_TYPE;
+                _valueType = TestItemValueType.TP_VALUE_TYPE;
 
             }
             else if (valueType.CompareTo("POWER") == 0)
             {
-                _yalueType = TestItemValueType.POWER;
+                _valueType = TestItemValueType.POWER;
 
             }
             else if (valueType.CompareTo("GRAY_VALUE") == 0)
             {
-                _yalueType = TestItemValueType.GRAY_VALUE;
+                _valueType = TestItemValueType.GRAY_VALUE;
 
             }
             else if (valueType.CompareTo("LIGHTLEAK_VALUE") == 0)
             {
-                _yalueType = TestItemValueType.LIGHTLEAK_VALUE;
+                _valueType = TestItemValueType.LIGHTLEAK_VALUE;
 
             }
             else if (valueType.CompareTo("INT64_VALUE") == 0)
             {
-                _yalueType = TestItemValueType.INT64_VALUE;
+                _valueType = TestItemValueType.INT64_VALUE;
 
             }
             else
             {
-                _yalueType = TestItemValueType.STRING_TYPE;
+                _valueType = TestItemValueType.STRING_TYPE;
             }
 
         }
@@ -1611,7 +1611,7 @@ namespace WatchTestSystem.Utils.param.JSON
         /// A "NOT" on any channel decides the overall result. Otherwise a single "OK" gives OK, and
         /// if neither is present the result is WAIT. The comparison is exact and case-sensitive.
         /// </summary>
-        public String geAlltTestResult(int uintIndex)
+        public String getAllTestResult(int uintIndex)
         {
             String find = privateValue[uintIndex].TestResult.Find(x => x.CompareTo("NOT") == 0);
             if (find == null)

@@ -21,7 +21,7 @@ namespace WatchTestSystem.Utils.param.JSON
         public void defaultParamItem()
         {
             //创建15个默认param
-            for (int i = 0; i < 15; i++)
+            for (int i = 0; i < MutiCheckParamManager2.UINT_COUNT; i++)
             {
                 // minValue 0 with maxValue 0.02 and midValue 100 is the stored default and is not
                 // checked here.
