@@ -112,7 +112,7 @@ namespace WatchTestSystem.Data.baseDir
             }
             // Marks the port as bound before the protocol is attached and the online callback
             // fires.
-            t.IfBand = true;
+            t.IfBind = true;
             inter.SetCheckInter(interfaceProtocol);
             serialOnlineInvoke();
             return true;

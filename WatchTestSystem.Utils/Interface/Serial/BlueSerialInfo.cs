@@ -122,7 +122,7 @@ namespace WatchTestSystem.Utils.Interface.Serial
                     byte[] result = new byte[waitMaxCount];
                     byte[] readBuf = new byte[waitMaxCount];
                     bool handle = true;
-                    int bu = 0;
+                    int comBufferCount = 0;
                     //应答定长返回结果
                     while (count > 0 && handle)
                     {
@@ -135,8 +135,8 @@ namespace WatchTestSystem.Utils.Interface.Serial
                         // never goes past waitMaxCount.
                         var read = m_serialPort.Read(readBuf, 0, count);
 
-                        Array.Copy(readBuf,0,result,bu,read);
-                        bu = bu + read;
+                        Array.Copy(readBuf,0,result,comBufferCount,read);
+                        comBufferCount = comBufferCount + read;
                       
                         count -= read;
 
@@ -199,7 +199,7 @@ namespace WatchTestSystem.Utils.Interface.Serial
                     byte[] result = new byte[waitMaxCount];
                     byte[] readBuf = new byte[waitMaxCount];
                     bool handle = true;
-                    int bu = 0;
+                    int comBufferCount = 0;
                     //应答定长返回结果
                     while (count > 0 && handle)
                     {
@@ -207,8 +207,8 @@ namespace WatchTestSystem.Utils.Interface.Serial
 
                         var read = m_serialPort.Read(readBuf, 0, count);
 
-                        Array.Copy(readBuf, 0, result, bu, read);
-                        bu = bu + read;
+                        Array.Copy(readBuf, 0, result, comBufferCount, read);
+                        comBufferCount = comBufferCount + read;
 
                         count -= read;
 
@@ -271,7 +271,7 @@ namespace WatchTestSystem.Utils.Interface.Serial
                     byte[] result = new byte[waitMaxCount];
                     byte[] readBuf = new byte[waitMaxCount];
                     bool handle = true;
-                    int bu = 0;
+                    int comBufferCount = 0;
                     //应答定长返回结果
                     while (count > 0 && handle)
                     {
@@ -279,8 +279,8 @@ namespace WatchTestSystem.Utils.Interface.Serial
 
                         var read = m_serialPort.Read(readBuf, 0, count);
 
-                        Array.Copy(readBuf, 0, result, bu, read);
-                        bu = bu + read;
+                        Array.Copy(readBuf, 0, result, comBufferCount, read);
+                        comBufferCount = comBufferCount + read;
 
                         count -= read;
 
@@ -344,7 +344,7 @@ namespace WatchTestSystem.Utils.Interface.Serial
                     byte[] result = new byte[waitMaxCount];
                     byte[] readBuf = new byte[waitMaxCount];
                     bool handle = true;
-                    int bu = 0;
+                    int comBufferCount = 0;
                     //应答定长返回结果
                     while (count > 0 && handle)
                     {
@@ -352,8 +352,8 @@ namespace WatchTestSystem.Utils.Interface.Serial
 
                         var read = m_serialPort.Read(readBuf, 0, count);
 
-                        Array.Copy(readBuf, 0, result, bu, read);
-                        bu = bu + read;
+                        Array.Copy(readBuf, 0, result, comBufferCount, read);
+                        comBufferCount = comBufferCount + read;
 
                         count -= read;
 
@@ -415,14 +415,14 @@ namespace WatchTestSystem.Utils.Interface.Serial
                         return false;
                     }
 
-                    int bf = 0;
-                    byte[] resultRecv = SendMessageByHandle(buffer, new TimeSpan(0, 0, 5), maxSerialLen, ref bf);
+                    int count = 0;
+                    byte[] resultRecv = SendMessageByHandle(buffer, new TimeSpan(0, 0, 5), maxSerialLen, ref count);
 
                     CloseDevice();
 
                     if (resultRecv !=null)
                     {
-                        return  checkSerialTypeInter.handleTypeBuffer(resultRecv, bf);
+                        return  checkSerialTypeInter.handleTypeBuffer(resultRecv, count);
                     }
                 }
             }
@@ -631,7 +631,7 @@ namespace WatchTestSystem.Utils.Interface.Serial
                     byte[] result = new byte[maxSerialLen];
                     byte[] readBuf = new byte[maxSerialLen];
                     bool handle = true;
-                    int bu = 0;
+                    int comBufferCount = 0;
                     //应答定长返回结果
                     while (count > 0 && handle)
                     {
@@ -639,8 +639,8 @@ namespace WatchTestSystem.Utils.Interface.Serial
 
                         var read = m_serialPort.Read(readBuf, 0, count);
 
-                        Array.Copy(readBuf, 0, result, bu, read);
-                        bu = bu + read;
+                        Array.Copy(readBuf, 0, result, comBufferCount, read);
+                        comBufferCount = comBufferCount + read;
 
                         count -= read;
 
@@ -729,17 +729,17 @@ namespace WatchTestSystem.Utils.Interface.Serial
 
                     byte[] result = new byte[waitMaxCount];
                     byte[] readBuf = new byte[waitMaxCount];
-                    bool handle1 = true;
-                    int bu = 0;
+                    bool waiting = true;
+                    int comBufferCount = 0;
                     //应答定长返回结果
-                    while (count > 0 && handle1)
+                    while (count > 0 && waiting)
                     {
                         m_serialPort.ReadTimeout = (int)Math.Max((timeout - sw.Elapsed).TotalMilliseconds, 0);
 
                         var read = m_serialPort.Read(readBuf, 0, count);
 
-                        Array.Copy(readBuf, 0, result, bu, read);
-                        bu = bu + read;
+                        Array.Copy(readBuf, 0, result, comBufferCount, read);
+                        comBufferCount = comBufferCount + read;
 
                         count -= read;
 
@@ -747,7 +747,7 @@ namespace WatchTestSystem.Utils.Interface.Serial
 
                         UtilsTools.PrintfByte("AsyncWithPrivate Read:", result);
 
-                        handle1 = handle(message, result, bufferCount);
+                        waiting = handle(message, result, bufferCount);
 
 
                     }
@@ -755,7 +755,7 @@ namespace WatchTestSystem.Utils.Interface.Serial
                     m_serialPort.ReadTimeout = readTimeout;
                     m_serialPort.WriteTimeout = writeTimeout;
 
-                    if (!handle1)
+                    if (!waiting)
                     {
                         UtilsTools.PRINTF_HEX("CMD Send OUT SUCCESS:", message);
                         return result;
@@ -833,14 +833,14 @@ namespace WatchTestSystem.Utils.Interface.Serial
                 if (buffer != null)
                 {
                
-                    int bf = 0;
-                    byte[] resultRecv = SendMessageByHandle(buffer, new TimeSpan(0, 0, 1), maxSerialLen, ref bf);
+                    int count = 0;
+                    byte[] resultRecv = SendMessageByHandle(buffer, new TimeSpan(0, 0, 1), maxSerialLen, ref count);
 
                     
 
                     if (resultRecv != null)
                     {
-                        return checkSerialTypeInter.handleTypeBuffer(resultRecv, bf);
+                        return checkSerialTypeInter.handleTypeBuffer(resultRecv, count);
                     }
                 }
             }

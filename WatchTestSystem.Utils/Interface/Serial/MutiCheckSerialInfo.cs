@@ -39,7 +39,7 @@ namespace WatchTestSystem.Utils.Interface.Serial
                     byte[] result = new byte[waitMaxCount];
                     byte[] readBuf = new byte[waitMaxCount];
                     bool handle = true;
-                    int bu = 0;
+                    int comBufferCount = 0;
                     //应答定长返回结果
                     while (count > 0 && handle)
                     {
@@ -47,8 +47,8 @@ namespace WatchTestSystem.Utils.Interface.Serial
 
                         var read = m_serialPort.Read(readBuf, 0, count);
 
-                        Array.Copy(readBuf, 0, result, bu, read);
-                        bu = bu + read;
+                        Array.Copy(readBuf, 0, result, comBufferCount, read);
+                        comBufferCount = comBufferCount + read;
 
                         count -= read;
 
@@ -144,7 +144,7 @@ namespace WatchTestSystem.Utils.Interface.Serial
                     byte[] result = new byte[waitMaxCount];
                     byte[] readBuf = new byte[waitMaxCount];
                     bool handle = true;
-                    int bu = 0;
+                    int comBufferCount = 0;
                     //应答定长返回结果
                     while (count > 0 && handle)
                     {
@@ -152,8 +152,8 @@ namespace WatchTestSystem.Utils.Interface.Serial
 
                         var read = m_serialPort.Read(readBuf, 0, count);
 
-                        Array.Copy(readBuf, 0, result, bu, read);
-                        bu = bu + read;
+                        Array.Copy(readBuf, 0, result, comBufferCount, read);
+                        comBufferCount = comBufferCount + read;
 
                         count -= read;
 
@@ -212,9 +212,9 @@ namespace WatchTestSystem.Utils.Interface.Serial
                         return false;
                     }
 
-                    int bf = 0;
+                    int count = 0;
                     // The CDC probe gets only 1 s.
-                    byte[] resultRecv = SendMessage(buffer, new TimeSpan(0, 0, 1), maxSerialLen, ref bf);
+                    byte[] resultRecv = SendMessage(buffer, new TimeSpan(0, 0, 1), maxSerialLen, ref count);
 
                     // A port that was open before, such as one shared with its caller, stays open.
                     if (!wasOpen)
@@ -224,7 +224,7 @@ namespace WatchTestSystem.Utils.Interface.Serial
 
                     if (resultRecv != null)
                     {
-                        return checkSerialTypeInter.handleTypeBuffer(resultRecv, bf);
+                        return checkSerialTypeInter.handleTypeBuffer(resultRecv, count);
                     }
                 }
             }
@@ -386,17 +386,17 @@ namespace WatchTestSystem.Utils.Interface.Serial
 
                     byte[] result = new byte[waitMaxCount];
                     byte[] readBuf = new byte[waitMaxCount];
-                    bool handle1 = true;
-                    int bu = 0;
+                    bool waiting = true;
+                    int comBufferCount = 0;
                     //应答定长返回结果
-                    while (count > 0 && handle1)
+                    while (count > 0 && waiting)
                     {
                         m_serialPort.ReadTimeout = (int)Math.Max((timeout - sw.Elapsed).TotalMilliseconds, 0);
 
                         var read = m_serialPort.Read(readBuf, 0, count);
 
-                        Array.Copy(readBuf, 0, result, bu, read);
-                        bu = bu + read;
+                        Array.Copy(readBuf, 0, result, comBufferCount, read);
+                        comBufferCount = comBufferCount + read;
 
                         count -= read;
 
@@ -405,7 +405,7 @@ namespace WatchTestSystem.Utils.Interface.Serial
 
                         UtilsTools.PrintfByte("AsyncWithPrivate Read:", result);
 
-                        handle1 = handle(message, result, bufferCount);
+                        waiting = handle(message, result, bufferCount);
 
 
                     }
@@ -413,7 +413,7 @@ namespace WatchTestSystem.Utils.Interface.Serial
                     m_serialPort.ReadTimeout = readTimeout;
                     m_serialPort.WriteTimeout = writeTimeout;
 
-                    if (!handle1)
+                    if (!waiting)
                     {
                         return result;
                     }
@@ -495,9 +495,9 @@ namespace WatchTestSystem.Utils.Interface.Serial
             {
                 return false;
             }
-            int bf = 0;
-            byte[] resultRecv = SendMessage(buffer, new TimeSpan(0, 0, 1), maxSerialLen, ref bf);
-            return resultRecv != null && checkSerialTypeInter.handleTypeBuffer(resultRecv, bf);
+            int count = 0;
+            byte[] resultRecv = SendMessage(buffer, new TimeSpan(0, 0, 1), maxSerialLen, ref count);
+            return resultRecv != null && checkSerialTypeInter.handleTypeBuffer(resultRecv, count);
         }
     }
 }

@@ -180,13 +180,13 @@ namespace WatchTestSystem.Utils.Interface.Serial
             string[] serialNames = m_serial.AutoGetCOM(DEVICE_VID, DEVICE_PID);
             if (serialNames != null)
             {
-                foreach (string item1 in serialNames)
+                foreach (string item in serialNames)
                 {
                     // Ports already in the list are skipped, so a repeated insert event adds no
                     // duplicates.
-                    if (ListOfSerialInfo.Find(x => x.m_comName == item1) == null)
+                    if (ListOfSerialInfo.Find(x => x.m_comName == item) == null)
                     {
-                        BasicSerialInfo info = new BasicSerialInfo(item1, DefaultParam);
+                        BasicSerialInfo info = new BasicSerialInfo(item, DefaultParam);
                         ListOfSerialInfo.Add(info);
                         haveBond = true;
                     }
@@ -212,15 +212,15 @@ namespace WatchTestSystem.Utils.Interface.Serial
             {
                 for (int i = 0; i < ListOfSerialInfo.Count; i++)
                 {
-                    SerialBase item1 = ListOfSerialInfo[i];
-                    var findInter = allCheckInter.Find(x => x.getCheckType() == item1.serial_type);
+                    SerialBase item = ListOfSerialInfo[i];
+                    var findInter = allCheckInter.Find(x => x.getCheckType() == item.serial_type);
                     if (findInter != null)
                     {
                         // The interface ID is released before the port leaves the list so it can
                         // be given to a later device.
-                        findInter.uninstallInterfaceID(item1.interfaceID);
+                        findInter.uninstallInterfaceID(item.interfaceID);
                     }
-                    outList.Add(item1);
+                    outList.Add(item);
                 }
             }
             else
@@ -228,37 +228,37 @@ namespace WatchTestSystem.Utils.Interface.Serial
                 List<string> serialList = serialNames.ToList();
                 for (int i = 0; i < ListOfSerialInfo.Count; i++)
                 {
-                    SerialBase item1 = ListOfSerialInfo[i];
-                    if (serialList.Find(x => x == item1.m_comName) == null)
+                    SerialBase item = ListOfSerialInfo[i];
+                    if (serialList.Find(x => x == item.m_comName) == null)
                     {
-                        var findInter = allCheckInter.Find(x => x.getCheckType() == item1.serial_type);
+                        var findInter = allCheckInter.Find(x => x.getCheckType() == item.serial_type);
                         if (findInter != null)
                         {
-                            findInter.uninstallInterfaceID(item1.interfaceID);
+                            findInter.uninstallInterfaceID(item.interfaceID);
                         }
-                        outList.Add(item1);
+                        outList.Add(item);
                     }
                 }
             }
 
             //删除所有断开设备
 
-            foreach (SerialBase item1 in outList)
+            foreach (SerialBase item in outList)
             {
-                ListOfSerialInfo.Remove(item1);
+                ListOfSerialInfo.Remove(item);
             }
             if (outList.Count > 0)
             {
 
                 if (monitorInter != null)
                 {
-                    foreach (SerialBase item1 in outList)
+                    foreach (SerialBase item in outList)
                     {
                         // For each removed port the monitor is notified, then the test unit is
                         // removed while the data manager is locked.
-                        monitorInter.NotifySerialSignalChange(item1.interfaceID);
+                        monitorInter.NotifySerialSignalChange(item.interfaceID);
                         monitorInter.lockDataManager();
-                        monitorInter.removeTestUint(item1);
+                        monitorInter.removeTestUint(item);
                         monitorInter.unlockDataManager();
                     }
                 }
@@ -342,39 +342,39 @@ namespace WatchTestSystem.Utils.Interface.Serial
         SerialType CheckSerialTypeWithParam(SettingParam SettingConfig, string serialName, out int interfaceID
     ,out serialParam_list_item itemParam)
         {
-            serialParam_list_item itemCDC = null;
+            serialParam_list_item listItem = null;
             // Lists are searched in order test device, Bluetooth, scanner, so a name in more than
             // one list takes the first match.
-            itemCDC = SettingConfig.cdc_list.Find(x => x.name == serialName);
-            if (itemCDC != null)
+            listItem = SettingConfig.cdc_list.Find(x => x.name == serialName);
+            if (listItem != null)
             {
-                interfaceID = itemCDC.id;
-                itemParam = itemCDC;
+                interfaceID = listItem.id;
+                itemParam = listItem;
                 return SerialType.WATCH_TEST_DEV;
             }
 
-            itemCDC = SettingConfig.ble_list.Find(x => x.name == serialName);
-            if (itemCDC != null)
+            listItem = SettingConfig.ble_list.Find(x => x.name == serialName);
+            if (listItem != null)
             {
-                interfaceID = itemCDC.id;
-                itemParam = itemCDC;
+                interfaceID = listItem.id;
+                itemParam = listItem;
                 return SerialType.BLUETOOTH_ADAPTER;
             }
 
 
-            itemCDC = SettingConfig.scanBar_list.Find(x => x.name == serialName);
-            if (itemCDC != null)
+            listItem = SettingConfig.scanBar_list.Find(x => x.name == serialName);
+            if (listItem != null)
             {
-                interfaceID = itemCDC.id;
-                itemParam = itemCDC;
+                interfaceID = listItem.id;
+                itemParam = listItem;
                 return SerialType.SCAN_DEV;
             }
 
-            itemCDC = SettingConfig.scanBar_list.Find(x => x.name == serialName);
-            if (itemCDC != null)
+            listItem = SettingConfig.scanBar_list.Find(x => x.name == serialName);
+            if (listItem != null)
             {
-                interfaceID = itemCDC.id;
-                itemParam = itemCDC;
+                interfaceID = listItem.id;
+                itemParam = listItem;
                 return SerialType.CURRENT_TEST_DEV;
             }
 
@@ -399,7 +399,7 @@ namespace WatchTestSystem.Utils.Interface.Serial
                 {
                     SerialBase item = ListOfSerialInfo[i];
                     // Ports already bound keep their type and are not probed again.
-                    if (item.IfBand)
+                    if (item.IfBind)
                     { //已经判定过的设备跳过
                         continue;
                     }
@@ -480,10 +480,10 @@ namespace WatchTestSystem.Utils.Interface.Serial
                                 {
                                     // The current tester reuses the already open SerialPort of the
                                     // probed port instead of opening a new one.
-                                    BasicSerialInfo ItemTemp = (BasicSerialInfo)item;
-                                    MutiCheckSerialInfo indo = new MutiCheckSerialInfo(item.m_comName, DefaultParam, ItemTemp.get_SerialPort());
-                                    indo.copy(item);
-                                    addlist.Add(indo);
+                                    BasicSerialInfo basicInfo = (BasicSerialInfo)item;
+                                    MutiCheckSerialInfo mutiCheckInfo = new MutiCheckSerialInfo(item.m_comName, DefaultParam, basicInfo.get_SerialPort());
+                                    mutiCheckInfo.copy(item);
+                                    addlist.Add(mutiCheckInfo);
                                     rmlist.Add(item);
                                     break;
                                 }
@@ -681,10 +681,10 @@ namespace WatchTestSystem.Utils.Interface.Serial
 
         public bool handleBufferAok(byte[] buffer, int readCount)
         {
-            string resultsA = UtilsTools.byteToString(buffer);
+            string replyText = UtilsTools.byteToString(buffer);
             // The whole buffer is converted, including its unused tail, and reading stops as soon
             // as the disconnect marker appears anywhere in it.
-            if (resultsA.Contains(DISCONNECT_OK))
+            if (replyText.Contains(DISCONNECT_OK))
             {
                 return false;
             }
@@ -709,15 +709,15 @@ namespace WatchTestSystem.Utils.Interface.Serial
                     byte[] readBuffer = new byte[needWait];
 
                     bool isContinue = true;
-                    int comBuffferCount = 0;
+                    int resultOffset = 0;
                     // Reading stops after maxSerialLen (256) bytes without a CRLF, and the method
                     // then returns null.
                     while (inWaitCount > 0 & isContinue == true)
                     {
                         m_serialPort.ReadTimeout = (int)Math.Max((timeoutSpan - stopwatch.Elapsed).TotalMilliseconds, 0);
                         int readCount = m_serialPort.Read(readBuffer, 0, inWaitCount);
-                        Array.Copy(readBuffer, 0, resultBuffer, comBuffferCount, readCount);
-                        comBuffferCount = comBuffferCount + readCount;
+                        Array.Copy(readBuffer, 0, resultBuffer, resultOffset, readCount);
+                        resultOffset = resultOffset + readCount;
                         inWaitCount = inWaitCount - readCount;
                         comBufferCount = comBufferCount + readCount;
                         UtilsTools.PrintfByte("ReadNewLine Not Read:", resultBuffer);
@@ -767,13 +767,13 @@ namespace WatchTestSystem.Utils.Interface.Serial
                     int comBufferCount = 0;
                     // The probe has 1 s for the whole write-and-reply exchange and accepts up to
                     // maxSerialLen bytes.
-                    byte[] replyStr = SendMessageByHandle(message, new TimeSpan(0, 0, 1), maxSerialLen, ref comBufferCount);
-                    if (replyStr != null)
+                    byte[] reply = SendMessageByHandle(message, new TimeSpan(0, 0, 1), maxSerialLen, ref comBufferCount);
+                    if (reply != null)
                     {
                         // The port is left open only when the interface accepts the reply, so a
                         // matched device stays ready; on any failure it is closed so the next
                         // probe can open it.
-                        bool ret = serialInter.handleTypeBuffer(replyStr, comBufferCount);
+                        bool ret = serialInter.handleTypeBuffer(reply, comBufferCount);
                         if (ret == false)
                         {
                             CloseDevice();
@@ -801,10 +801,10 @@ namespace WatchTestSystem.Utils.Interface.Serial
                 if (message != null)
                 {
                     int comBufferCount = 0;
-                    byte[] replyStr = SendMessageByHandle(message, new TimeSpan(0, 0, 1), maxSerialLen, ref comBufferCount);
-                    if (replyStr != null)
+                    byte[] reply = SendMessageByHandle(message, new TimeSpan(0, 0, 1), maxSerialLen, ref comBufferCount);
+                    if (reply != null)
                     {
-                        return serialInter.handleTypeBuffer(replyStr, comBufferCount);
+                        return serialInter.handleTypeBuffer(reply, comBufferCount);
                     }
                 }
             }
@@ -859,13 +859,13 @@ namespace WatchTestSystem.Utils.Interface.Serial
                     byte[] readBuffer = new byte[needWait];
 
                     bool isContinue = true;
-                    int comBuffferCount = 0;
+                    int resultOffset = 0;
                     while (inWaitCount > 0 & isContinue == true)
                     {
                         m_serialPort.ReadTimeout = (int)Math.Max((timeoutSpan - stopwatch.Elapsed).TotalMilliseconds, 0);
                         int readCount = m_serialPort.Read(readBuffer, 0, inWaitCount);
-                        Array.Copy(readBuffer, 0, resultBuffer, comBuffferCount, readCount);
-                        comBuffferCount = comBuffferCount + readCount;
+                        Array.Copy(readBuffer, 0, resultBuffer, resultOffset, readCount);
+                        resultOffset = resultOffset + readCount;
                         inWaitCount = inWaitCount - readCount;
                         comBufferCount = comBufferCount + readCount;
                         UtilsTools.PrintfByte("ReadNewLine Not Read:", resultBuffer);
@@ -902,25 +902,25 @@ namespace WatchTestSystem.Utils.Interface.Serial
             {
                 return false;
             }
-            byte[] SendSomething = new byte[6]
+            byte[] blueCmd = new byte[6]
             {
-                    (byte)0xFE,
-                    (byte)0xEA,
-                    (byte)0x20,
-                    (byte)0x06,
-                    (byte)0x51,
-                    (byte)0x01,
+                    0xFE,
+                    0xEA,
+                    0x20,
+                    0x06,
+                    0x51,
+                    0x01,
             };
             // The send result is not checked; a failed write shows up as no reply and a false
             // return.
-            SendRawMessage(SendSomething, new TimeSpan(0, 0, 1));
+            SendRawMessage(blueCmd, new TimeSpan(0, 0, 1));
             // The reply is read with the line reader and a 3 s budget, then checked for the
             // disconnect marker; the port is closed either way before the result is judged.
-            byte[] replyStr = serialReadALineAsync(3);
+            byte[] reply = serialReadALineAsync(3);
             CloseDevice();
-            if (replyStr != null)
+            if (reply != null)
             {
-                return (UtilsTools.byteToString(replyStr).Contains(DISCONNECT_OK));
+                return (UtilsTools.byteToString(reply).Contains(DISCONNECT_OK));
             }
             return false;
         }

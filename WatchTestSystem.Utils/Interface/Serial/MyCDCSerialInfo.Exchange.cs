@@ -45,9 +45,9 @@ namespace WatchTestSystem.Utils.Interface.Serial
             {
                 return false;
             }
-            int bf = 0;
-            byte[] resultRecv = SendMessage(buffer, new TimeSpan(0, 0, 1), maxSerialLen, ref bf);
-            return resultRecv != null && checkSerialTypeInter.handleTypeBuffer(resultRecv, bf);
+            int count = 0;
+            byte[] resultRecv = SendMessage(buffer, new TimeSpan(0, 0, 1), maxSerialLen, ref count);
+            return resultRecv != null && checkSerialTypeInter.handleTypeBuffer(resultRecv, count);
         }
     }
 }

@@ -207,12 +207,12 @@ namespace WatchTestSystem.Utils.Interface.Serial
                         return false;
                     }
                     int count = 0;
-                    byte[] retrunBuffer = SendMessage(checkBuffer, new TimeSpan(0, 0, 1), maxSerialLen, ref count);
+                    byte[] returnBuffer = SendMessage(checkBuffer, new TimeSpan(0, 0, 1), maxSerialLen, ref count);
 
                     CloseDevice();
-                    if (retrunBuffer != null)
+                    if (returnBuffer != null)
                     {
-                        return checkSerialTypeInterface.handleTypeBuffer(retrunBuffer, count);
+                        return checkSerialTypeInterface.handleTypeBuffer(returnBuffer, count);
                     }
                        
                 }

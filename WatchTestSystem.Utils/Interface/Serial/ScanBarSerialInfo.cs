@@ -117,8 +117,8 @@ namespace WatchTestSystem.Utils.Interface.Serial
             {
                 // Converts the whole buffer, so the marker is found wherever it sits in what has
                 // arrived so far.
-                string resultReceiBefor = UtilsTools.byteToString(buffer);
-                if (resultReceiBefor.Contains("ES4650"))
+                string receivedText = UtilsTools.byteToString(buffer);
+                if (receivedText.Contains("ES4650"))
                 {
                     return false;
                 }
@@ -308,12 +308,12 @@ namespace WatchTestSystem.Utils.Interface.Serial
                     int count = 0;
                     // count is the number of valid bytes; the buffer itself is always maxSerialLen
                     // long.
-                    byte[] retrunBuffer = SendMessage(checkBuffer, new TimeSpan(0, 0, 5), maxSerialLen, ref count);
+                    byte[] returnBuffer = SendMessage(checkBuffer, new TimeSpan(0, 0, 5), maxSerialLen, ref count);
 
                     CloseDevice();
-                    if (retrunBuffer != null)
+                    if (returnBuffer != null)
                     {
-                        return checkSerialTypeInterface.handleTypeBuffer(retrunBuffer, count);
+                        return checkSerialTypeInterface.handleTypeBuffer(returnBuffer, count);
                     }
 
                 }
@@ -580,11 +580,11 @@ namespace WatchTestSystem.Utils.Interface.Serial
                 if (checkBuffer != null)
                 {
                     int count = 0;
-                    byte[] retrunBuffer = SendMessage(checkBuffer, new TimeSpan(0, 0, 1), maxSerialLen, ref count);
+                    byte[] returnBuffer = SendMessage(checkBuffer, new TimeSpan(0, 0, 1), maxSerialLen, ref count);
 
-                    if (retrunBuffer != null)
+                    if (returnBuffer != null)
                     {
-                        return checkSerialTypeInterface.handleTypeBuffer(retrunBuffer, count);
+                        return checkSerialTypeInterface.handleTypeBuffer(returnBuffer, count);
                     }
 
                 }

@@ -40,7 +40,7 @@ namespace WatchTestSystem.Utils.Interface.Serial
             set { _param = value; }
 
         }
-        public bool IfBand
+        public bool IfBind
         {
             get { return _ifBind; }
             set { _ifBind = value; }
@@ -57,7 +57,7 @@ namespace WatchTestSystem.Utils.Interface.Serial
         }
 
         /// <summary>
-        /// Copies connection state only. Param, IfBand and the check interface keep this instance's
+        /// Copies connection state only. Param, IfBind and the check interface keep this instance's
         /// own values.
         /// </summary>
         public void copy(SerialBase parent)

@@ -68,13 +68,13 @@ namespace WatchTestSystem.Utils.Interface.checkType.BlueAdapterInt
         /// </summary>
         public bool handleBufferLow(byte[] buffer, int readCount)
         {
-            ArrayList bbufer_list = new ArrayList(readCount);
+            ArrayList readList = new ArrayList(readCount);
             for (int i = 0; i < readCount; i++)
             {
-                bbufer_list.Add(buffer[i]);
+                readList.Add(buffer[i]);
             }
-            byte[] newbbufer = (byte[])bbufer_list.ToArray(typeof(byte));
-            string str = System.Text.Encoding.Default.GetString(newbbufer);
+            byte[] readBytes = (byte[])readList.ToArray(typeof(byte));
+            string str = System.Text.Encoding.Default.GetString(readBytes);
             InfoLogs("Value" + str);
             if (str.Contains("OK+Set:1"))
             {
