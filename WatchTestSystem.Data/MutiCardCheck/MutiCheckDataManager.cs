@@ -8,7 +8,7 @@ using WatchTestSystem.Utils.utils;
 using System.Windows;
 using System.Windows.Media;
 using WatchTestSystem.Utils.genum;
-using static WatchTestSystem.Utils.utils.lormezo_Delegete;
+using static WatchTestSystem.Utils.utils.zlk_Delegete;
 using Newtonsoft.Json;
 using WatchTestSystem.Utils.Interface;
 using WatchTestSystem.Utils.Interface.Serial;

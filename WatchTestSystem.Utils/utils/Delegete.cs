@@ -1,14 +1,10 @@
 namespace WatchTestSystem.Utils.utils
 {
     /// <summary>
-    /// Holder of the slot refresh callback; zlk_Delegete.updateUint is the same type.
+    /// Holder of the slot refresh callback.
     /// </summary>
-    public class lormezo_Delegete
+    public class zlk_Delegete
     {
         public delegate void updateUint();
-    }
-
-    public class zlk_Delegete : lormezo_Delegete
-    {
     }
 }
