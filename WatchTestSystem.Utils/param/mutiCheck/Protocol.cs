@@ -45,9 +45,6 @@ namespace WatchTestSystem.Utils.param.mutiCheck
         public const byte CMD_USER_VOLT_RESULT = 0x63;//99
         public const byte CMD_USER_START_CLEAR = 0x64;//100
         public const byte CMD_USER_END_CLEAR = 0x65;//101
-        /// <summary>
-        /// Same value as the command byte written by alarmSectionConfig.ConverToBytePart1.
-        /// </summary>
         public const byte CMD_PROGRAM_SEND_ALARMPARAM = 0x66;//102,报警参数，用字符'f'表示
         public const byte CMD_PROGRAM_SEND_ALARMPARAM2 = 0x67;//103,报警参数2，用字符'g'表示
         public const byte CMD_REQ_READ_ALARMCONFIG = 0x68;//104,读取设备上的保存的报警参数

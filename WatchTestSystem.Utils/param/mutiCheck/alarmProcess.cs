@@ -42,7 +42,7 @@ namespace WatchTestSystem.Utils.param.mutiCheck
         {
             byte[] buffer = new byte[Protocol.PROTO_SIZE];
             buffer[0] = 0x33;
-            buffer[1] = (byte)102; //102 == 'f'
+            buffer[1] = Protocol.CMD_PROGRAM_SEND_ALARMPARAM;
             // This length byte is fixed and does not follow the fields written below; the five
             // sections write 15 floats, 15*4 = 60 bytes, ending exactly at PROTO_SIZE.
             buffer[2] = 60;  //15 float ==> 4个字节  15*4=60
@@ -81,7 +81,7 @@ namespace WatchTestSystem.Utils.param.mutiCheck
         {
             byte[] buffer = new byte[Protocol.PROTO_SIZE];
             buffer[0] = 0x33;
-            buffer[1] = (byte)103;  //103  == g
+            buffer[1] = Protocol.CMD_PROGRAM_SEND_ALARMPARAM2;
             // Length is sent as 48, although only 12 payload bytes are written; the rest of the
             // buffer stays zero.
             buffer[2] = 48;
@@ -134,7 +134,7 @@ namespace WatchTestSystem.Utils.param.mutiCheck
         /// Copies the values field by field into the existing config, so anything holding a
         /// reference to config sees the new values. The _config argument must not be null.
         /// </summary>
-        public void initWitchAlarmSectionConfig(alarmSectionConfig _config)
+        public void initWithAlarmSectionConfig(alarmSectionConfig _config)
         {
             config.min_1 = _config.min_1;
             config.max_1 = _config.max_1;

@@ -1,4 +1,5 @@
 using WatchTestSystem.Utils.param.JSON;
+using WatchTestSystem.Utils.Interface.checkType.myCDCSerialInt;
 using System;
 
 namespace WatchTestSystem.Utils.param.mutiCheck
@@ -99,7 +100,7 @@ namespace WatchTestSystem.Utils.param.mutiCheck
         {
             byte[] buffer = new byte[Protocol.PROTO_SIZE];
             buffer[0] = 0x33;
-            buffer[1] = 78;
+            buffer[1] = cmdDef.CMD_PROGRAM_SEND_FLOATPARAM;
             // 60 payload bytes: 15 floats * 4 bytes, ending at offset 63.
             buffer[2] = 60;
             buffer[3] = 0;
@@ -135,7 +136,7 @@ namespace WatchTestSystem.Utils.param.mutiCheck
         {
             byte[] buffer = new byte[Protocol.PROTO_SIZE];
             buffer[0] = 0x33;
-            buffer[1] = 79;
+            buffer[1] = cmdDef.CMD_PROGRAM_SEND_FLOATPARAM2;
             buffer[2] = 48;
             buffer[3] = 0;
             BitConverter.GetBytes(ov).CopyTo(buffer, 4);
@@ -168,7 +169,7 @@ namespace WatchTestSystem.Utils.param.mutiCheck
         {
             byte[] buffer = new byte[Protocol.PROTO_SIZE];
             buffer[0] = 0x33;
-            buffer[1] = 78;
+            buffer[1] = cmdDef.CMD_PROGRAM_SEND_FLOATPARAM;
             buffer[2] = 60;
             buffer[3] = 0;
 
@@ -201,7 +202,7 @@ namespace WatchTestSystem.Utils.param.mutiCheck
         {
             byte[] buffer = new byte[Protocol.PROTO_SIZE];
             buffer[0] = 0x33;
-            buffer[1] = 79;
+            buffer[1] = cmdDef.CMD_PROGRAM_SEND_FLOATPARAM2;
             buffer[2] = 8;
             buffer[3] = 0;
             BitConverter.GetBytes(ov).CopyTo(buffer, 4);
