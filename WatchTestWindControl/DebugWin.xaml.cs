@@ -74,10 +74,10 @@ namespace WatchTestWindControl
                         {
                             // Reaches the DataGrid's inner ScrollViewer through its first visual
                             // child; if the template differs, scrolling is silently skipped.
-                            var boder = VisualTreeHelper.GetChild(m_recvTxt_dataGrid, 0) as Decorator;
-                            if (boder != null)
+                            var border = VisualTreeHelper.GetChild(m_recvTxt_dataGrid, 0) as Decorator;
+                            if (border != null)
                             {
-                                var scroller = boder.Child as ScrollViewer;
+                                var scroller = border.Child as ScrollViewer;
                                 if (scroller != null)
                                 {
                                     scroller.ScrollToEnd();
@@ -95,41 +95,41 @@ namespace WatchTestWindControl
         }
         private bool thread_run;
 
-        private void Button_Click(object sender, RoutedEventArgs e)
+        private void enablePackageLog_Click(object sender, RoutedEventArgs e)
         {
             _context.process_enable_package();
         }
-        private void Button_Click_1(object sender, RoutedEventArgs e)
+        private void enableUsbNotice_Click(object sender, RoutedEventArgs e)
         {
             _context.process_enable_usb_notice();
         }
 
 
 
-        private void Button_Click_2(object sender, RoutedEventArgs e)
+        private void autoRefresh_Click(object sender, RoutedEventArgs e)
         {
             if (enable_auto_refresh)
             {
                 enable_auto_refresh = false;
-                autoRefeshBtn.Content = "开启日志自动刷新";
+                autoRefreshBtn.Content = "开启日志自动刷新";
             }
             else
             {
                 enable_auto_refresh = true;
-                autoRefeshBtn.Content = "关闭日志自动刷新";
+                autoRefreshBtn.Content = "关闭日志自动刷新";
             }
         }
 
 
 
-        private void Button_Click_4(object sender, RoutedEventArgs e)
+        private void close_Click(object sender, RoutedEventArgs e)
         {
             thread_run = false;
             _context.stop_debug_package();
             this.Close();
         }
 
-        private void Button_Click_3(object sender, RoutedEventArgs e)
+        private void clearLog_Click(object sender, RoutedEventArgs e)
         {
 
             _context.ClearLog();
