@@ -86,7 +86,7 @@ namespace WatchTestWindControl
         private void btn_startPower_Click(object sender, RoutedEventArgs e)
         {
             // The configured start voltage is passed as the supply level for the board's power.
-            SingletonBase<MutiCheckDataManager>.GetInstance().CurrentTestBoard.sendStartPowerTOUint((double)devParam._startVolt);
+            SingletonBase<MutiCheckDataManager>.GetInstance().CurrentTestBoard.sendStartPowerTOUint(devParam._startVolt);
         }
         private void btn_stopPower_Click(object sender, RoutedEventArgs e)
         {
@@ -94,7 +94,7 @@ namespace WatchTestWindControl
         }
         private void btn_reCheck_Click(object sender, RoutedEventArgs e)
         {
-            SingletonBase<MutiCheckDataManager>.GetInstance().CurrentTestBoard.sendStartClearCorrentTOUint((double)devParam._startVolt);
+            SingletonBase<MutiCheckDataManager>.GetInstance().CurrentTestBoard.sendStartClearCorrentTOUint(devParam._startVolt);
         }
 
         private void btn_modifyDevParam_Click(object sender, RoutedEventArgs e)
@@ -184,9 +184,9 @@ namespace WatchTestWindControl
 
             // Scan time is stored on the board and sent as an unsigned value; a negative setting
             // would wrap when cast to uint.
-            int sss = SingletonBase<MutiCheckDataManager>.GetInstance().DevRunTimeParam.ScanTimeMs;
-            SingletonBase<MutiCheckDataManager>.GetInstance().CurrentTestBoard.ScanTimeMSINT = sss;
-            SingletonBase<MutiCheckDataManager>.GetInstance().CurrentTestBoard.setScanTime((uint)sss);
+            int scanTimeMs = SingletonBase<MutiCheckDataManager>.GetInstance().DevRunTimeParam.ScanTimeMs;
+            SingletonBase<MutiCheckDataManager>.GetInstance().CurrentTestBoard.ScanTimeMSINT = scanTimeMs;
+            SingletonBase<MutiCheckDataManager>.GetInstance().CurrentTestBoard.setScanTime((uint)scanTimeMs);
 
             SingletonBase<MutiCheckDataManager>.GetInstance().CurrentTestBoard.setChangeWaitTime((uint)SingletonBase<MutiCheckDataManager>.GetInstance().DevRunTimeParam.WaitTimeMs);
 
@@ -214,7 +214,7 @@ namespace WatchTestWindControl
             SingletonBase<MutiCheckDataManager>.GetInstance().CurrentTestBoard.sendParamToBoard(SingletonBase<MutiCheckDataManager>.GetInstance().TestModleSelectValue, SingletonBase<MutiCheckDataManager>.GetInstance().WaitTimeType);//发送参数
             // Sends the same scan, wait, short-circuit and power-up values again as power-check
             // parameters.
-            SingletonBase<MutiCheckDataManager>.GetInstance().CurrentTestBoard.SendPowerCheckParam(sss,
+            SingletonBase<MutiCheckDataManager>.GetInstance().CurrentTestBoard.SendPowerCheckParam(scanTimeMs,
                                                                                                     SingletonBase<MutiCheckDataManager>.GetInstance().DevRunTimeParam.WaitTimeMs,
                                                                                                     SingletonBase<MutiCheckDataManager>.GetInstance().DevRunTimeParam.InShortCurrent,
                                                                                                     SingletonBase<MutiCheckDataManager>.GetInstance().DevRunTimeParam.InShortCurrentCheckTime,

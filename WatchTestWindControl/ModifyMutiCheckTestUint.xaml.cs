@@ -362,9 +362,9 @@ namespace WatchTestWindControl
                     UMessageBox.Show("错误", "时间值需要大于0小于" + UtilsTools.FormateCheckTimeSec(MAX_WAIT_TEST_TIME));
                     return;
                 }
-                double tempVoll = Convert.ToSingle(TimeVolt);
+                double tempVolt = Convert.ToSingle(TimeVolt);
                 // Here a voltage of 0 passes, and anything up to 80 inclusive is accepted.
-                if ((tempVoll < 0) || tempVoll > 80)
+                if ((tempVolt < 0) || tempVolt > 80)
                 {
                     UMessageBox.Show("错误", "电压需要大于0小于80");
                     return;
@@ -404,9 +404,9 @@ namespace WatchTestWindControl
                     UMessageBox.Show("错误", "时间值需要大于0小于" + UtilsTools.FormateCheckTimeSec(MAX_WAIT_TEST_TIME));
                     return;
                 }
-                double tempVoll = Convert.ToSingle(TimeVolt);
+                double tempVolt = Convert.ToSingle(TimeVolt);
                 // All-OK refuses a voltage of 0, unlike OK, which accepts it.
-                if ((tempVoll <= 0) || tempVoll > 80)
+                if ((tempVolt <= 0) || tempVolt > 80)
                 {
                     UMessageBox.Show("错误", "电压需要大于0小于80");
                     return;
@@ -433,12 +433,12 @@ namespace WatchTestWindControl
                 // original calibration value (TimeVolt), as the result message labels them.
                 double tempTestTime = Convert.ToSingle(TimeTest);
                 double tempWaitTime = Convert.ToSingle(WaitTime);
-                double tempVoll = Convert.ToSingle(TimeVolt);
+                double tempVolt = Convert.ToSingle(TimeVolt);
                 // result = 10^((target - original) / 20) * calibration. For example, target 20,
                 // original 0 and calibration 2 give 10 * 2 = 20, and a 6 dB difference multiplies
                 // by about 1.995.
-                double tempResult = Math.Pow(10, (tempTestTime - tempWaitTime) / 20) * tempVoll;
-                UMessageBox.Show("结果", string.Format("目标db值:{0},原始db值:{1},原始db校准值:{2},result:{3}", tempTestTime, tempWaitTime, tempVoll, tempResult));
+                double tempResult = Math.Pow(10, (tempTestTime - tempWaitTime) / 20) * tempVolt;
+                UMessageBox.Show("结果", string.Format("目标db值:{0},原始db值:{1},原始db校准值:{2},result:{3}", tempTestTime, tempWaitTime, tempVolt, tempResult));
             }
             catch (Exception)
             {

@@ -154,14 +154,12 @@ namespace WatchTestWindControl
             allModifyValue_min = new List<string>();
             for (int i = 0; i < _testItemIn.valueCount; i++)
             {
-                string modifyTemp = _testItemIn.getCompareValue_min(i);
-                allModifyValue_min.Add(modifyTemp);
+                allModifyValue_min.Add(_testItemIn.getCompareValue_min(i));
             }
             allModifyValue_max = new List<string>();
             for (int i = 0; i < _testItemIn.valueCount; i++)
             {
-                string modifyTemp = _testItemIn.getCompareValue_max(i);
-                allModifyValue_max.Add(modifyTemp);
+                allModifyValue_max.Add(_testItemIn.getCompareValue_max(i));
             }
             InitializeComponent();
             // Selecting entry 0 raises SelectionChanged, which fills both boxes with the first

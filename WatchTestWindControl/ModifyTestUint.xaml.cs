@@ -27,8 +27,7 @@ namespace WatchTestWindControl
                 ObservableCollection<string> iTotal = new ObservableCollection<string>();
                 for (int i = 0; i < _testItemIn.valueCount; i++)
                 {
-                    string eveItemName = _testItemIn.getItemName(0, i);
-                    iTotal.Add(eveItemName);
+                    iTotal.Add(_testItemIn.getItemName(0, i));
                 }
                 return iTotal;
             }
@@ -130,8 +129,7 @@ namespace WatchTestWindControl
             allModifyValue = new List<string>();
             for (int i = 0; i < _testItemIn.valueCount; i++)
             {
-                string modifyTemp = _testItemIn.getCompareValue(i);
-                allModifyValue.Add(modifyTemp);
+                allModifyValue.Add(_testItemIn.getCompareValue(i));
             }
             InitializeComponent();
             // Selecting index 0 raises SelectionChanged, which loads the first value into the box.

@@ -18,8 +18,7 @@ namespace WatchTestWindControl
             // element whose name attribute equals tagName.
             XmlDataProvider provider = this.TryFindResource("Lang") as XmlDataProvider;
             XmlNamespaceManager xnm = new XmlNamespaceManager(provider.Document.NameTable);
-            string tag_id = tagName;
-            string name = "resources/resource[@name='" + tag_id + "']";
+            string name = "resources/resource[@name='" + tagName + "']";
             System.Xml.XmlNode node = provider.Document.DocumentElement.SelectSingleNode(name, xnm);
             if(node == null)
             {
@@ -41,23 +40,23 @@ namespace WatchTestWindControl
             confirmBtn.Content = "确认";
 
         }
-        public UMessageBox(Visibility visibile )
+        public UMessageBox(Visibility cancelVisibility )
         {
             InitializeComponent();
-            cancelBtn.Visibility = visibile;
+            cancelBtn.Visibility = cancelVisibility;
             this.Title = "注意";
             cancelBtn.Content = "取消";
             confirmBtn.Content = "确认";
            
         }
-        public UMessageBox(double win_Width,double textWidth,Visibility visibile)
+        public UMessageBox(double win_Width,double textWidth,Visibility cancelVisibility)
         {
             InitializeComponent();
             // This overrides the 360 width from the XAML, and textWidth overrides the message's
             // 300 width. Height still follows the content because of SizeToContent.
             this.Width = win_Width;
             lblMsg.Width = textWidth;
-            cancelBtn.Visibility = visibile;
+            cancelBtn.Visibility = cancelVisibility;
             this.Title = "注意";
             cancelBtn.Content = "取消";
             confirmBtn.Content = "确认";
@@ -91,17 +90,17 @@ namespace WatchTestWindControl
             win.Message = msg;
             return win.ShowDialog();
         }
-        public static bool? Show(string title, string msg,Visibility ifCacncel)
+        public static bool? Show(string title, string msg,Visibility cancelVisibility)
         {
-            UMessageBox win = new UMessageBox(ifCacncel);
+            UMessageBox win = new UMessageBox(cancelVisibility);
             win.Title = title;
             win.Message = msg;
             return win.ShowDialog();
         }
 
-        public static bool? Show(string title, string msg, double win_Width, double textWidth, Visibility ifCacncel)
+        public static bool? Show(string title, string msg, double win_Width, double textWidth, Visibility cancelVisibility)
         {
-            UMessageBox win = new UMessageBox(win_Width,textWidth,ifCacncel);
+            UMessageBox win = new UMessageBox(win_Width,textWidth,cancelVisibility);
             win.Title = title;
             win.Message = msg;
             return win.ShowDialog();
