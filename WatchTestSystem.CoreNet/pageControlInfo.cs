@@ -19,10 +19,10 @@ namespace WatchTestSystem.CoreNet
         public EventHandler<PageChangedEventArgs> PageChanged {get; set;}
         public EventHandler<UserInfoHandleEventArgs> modifyUser { get; set; }
         public EventHandler<UserInfoHandleEventArgs> deleteUser { get; set; }
-        public EventHandler<HistorynfoHandleEventArgs> exportHistory { get; set; }
-        public EventHandler<HistorynfoHandleEventArgs> deleteHistory { get; set; }
-        public EventHandler<HistorynfoHandleEventArgs> testItemHandle { get; set; }
-        public EventHandler<HistorynfoHandleEventArgs> errorTestItemHandle { get; set; }
+        public EventHandler<HistoryInfoHandleEventArgs> exportHistory { get; set; }
+        public EventHandler<HistoryInfoHandleEventArgs> deleteHistory { get; set; }
+        public EventHandler<HistoryInfoHandleEventArgs> testItemHandle { get; set; }
+        public EventHandler<HistoryInfoHandleEventArgs> errorTestItemHandle { get; set; }
         public EventHandler<TestItemModifyHandleEventArgs> ModifyHandle { get; set; }
 
     }

@@ -21,7 +21,7 @@ namespace WatchTestSystemControl
         }
     }
 
-    public class HistorynfoHandleEventArgs : EventArgs
+    public class HistoryInfoHandleEventArgs : EventArgs
     {
     }
 

@@ -486,7 +486,7 @@ namespace WatchTestSystem.CoreNet.ViewModels
         /// Refresh asks the serial manager to re-run its first USB check, which can change the
         /// board list.
         /// </summary>
-        private void refresh_Click(object sender, HistorynfoHandleEventArgs e)
+        private void refresh_Click(object sender, HistoryInfoHandleEventArgs e)
         {
             UtilsTools.DebugLogs("uint15 press");
             SingletonBase<MutiCheckSerialManager>.GetInstance().doFirstUsbCheck();

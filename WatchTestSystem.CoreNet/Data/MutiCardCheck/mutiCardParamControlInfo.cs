@@ -32,7 +32,7 @@ namespace WatchTestSystem.Data.MutiCardCheck
         /// <summary>
         /// Takes history event args rather than unit args, unlike the fifteen parameter handlers.
         /// </summary>
-        public EventHandler<HistorynfoHandleEventArgs> refreshHandle { get; set; }
+        public EventHandler<HistoryInfoHandleEventArgs> refreshHandle { get; set; }
 
     }
 }
